@@ -1,0 +1,23 @@
+public class State_CombatAttack : CombatStateBase
+{
+	public State_CombatAttack(ActionCombat stateMachine)
+	{
+		m_StateMachine = stateMachine;
+	}
+
+	public override void OnEnter()
+	{
+	}
+
+	public override void OnUpdate(StateMachine stateMachine)
+	{
+        if (m_sCombatTray.AdvanceActors())
+        {
+            stateMachine.ChangeState((int)ActionCombat.EState.Damage);
+        }
+    }
+
+	public override void OnExit()
+	{
+	}
+}

@@ -1,0 +1,28 @@
+using ParhelionTools.Assertions;
+
+public class State_CombatHideTray : CombatStateBase
+{
+	public State_CombatHideTray(ActionCombat combatHit)
+	{
+		m_StateMachine = combatHit;
+	}
+
+	public override void OnEnter()
+	{
+		Assert.Valid(m_sCombatTray);
+		m_sCombatTray.HideCombat();
+	}
+
+	public override void OnUpdate(StateMachine stateMachine)
+	{
+		Assert.Valid(m_sCombatTray);
+		if (m_sCombatTray.GetAnimating() == false)
+        {
+            stateMachine.ChangeState((int)ActionCombat.EState.Complete);
+        }
+    }
+
+	public override void OnExit()
+	{
+	}
+}

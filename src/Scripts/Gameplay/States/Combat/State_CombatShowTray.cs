@@ -1,0 +1,38 @@
+using ParhelionTools.Assertions;
+using UnityEngine;
+
+public class State_CombatShowTray : CombatStateBase
+{
+	private float m_fTimer;
+
+	public State_CombatShowTray(ActionCombat stateMachine)
+	{
+		m_StateMachine = stateMachine;
+	}
+
+	public override void OnEnter()
+	{
+		Assert.Valid(m_sCombatTray);
+		m_fTimer = 0.0f;
+		m_sCombatTray.ShowCombat(m_StateMachine.GetResults());
+    }
+
+	public override void OnUpdate(StateMachine stateMachine)
+	{
+		Assert.Valid(m_sCombatTray);
+		
+		if (m_sCombatTray.GetAnimating() == false)
+		{
+			m_fTimer += Time.deltaTime;
+			
+			if (m_fTimer >= 0.4f)
+            {
+                stateMachine.ChangeState((int)ActionCombat.EState.Attack);
+            }
+        }
+    }
+
+	public override void OnExit()
+	{
+	}
+}

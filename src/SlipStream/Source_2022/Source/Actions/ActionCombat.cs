@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ActionCombat : ActionBase
+{
+    private List<Battle> m_CombatResults;
+    private StateMachine m_StateMachine;
+
+    public ActionCombat(Card sActingCard, Card sTargetCard)
+        : base(sActingCard, sTargetCard)
+    {
+        // Push in all valid states
+        m_StateMachine = new StateMachine();
+        m_StateMachine.AddState((int)ECombatActionState.ShowTray, new State_CombatShowTray(this));
+        m_StateMachine.AddState((int)ECombatActionState.Attack, new State_CombatAttack(this));
+        m_StateMachine.AddState((int)ECombatActionState.Death, new State_CombatDeath(this));
+        m_StateMachine.AddState((int)ECombatActionState.HideTray, new State_CombatHideTray(this));
+        m_StateMachine.AddState((int)ECombatActionState.Result, new State_CombatResult(this));
+    }
+
+    public override void OnEnter()
+    {
+        // Start the state
+        m_StateMachine.ChangeState((int)ECombatActionState.ShowTray);
+    }
+
+    public override void OnUpdate()
+    {
+        m_StateMachine.Update();
+    }
+
+    public void SetupCombat(List<Battle> results)
+    {
+        m_CombatResults = results;
+    }
+
+    public void SetComplete()
+    {
+        m_bIsComplete = true;
+    }
+
+    public List<Battle> GetResults()
+    {
+        return m_CombatResults;
+    }
+}
