@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ParhelionTools.Utils;
 using ParhelionTools.Assertions;
-using ParhelionTools.Extensions;
 
 public class Condition
 {
@@ -73,7 +71,7 @@ public class Card : MonoBehaviour
     {
         m_CardData.SetIsInPlay(true);
 
-        if (m_CardData.GetCardType() == ECardType.Blueprint)
+        if (m_CardData.GetCardType() == ECardType.Building)
         {
             m_sCardUI.LoadBlueprintMaterial();
         }
@@ -122,7 +120,7 @@ public class Card : MonoBehaviour
 
         ECardType eCardType = m_CardData.GetCardType();
         
-        if (eCardType == ECardType.Blueprint)
+        if (eCardType == ECardType.Building)
         {
             m_sCardUI.LoadCardMaterial();
 
@@ -272,7 +270,7 @@ public class Card : MonoBehaviour
     public void ToggleDestroy()
     {
         // Only projects that are blueprints can be destroyed
-        if (m_CardData.GetCardType() != ECardType.Blueprint)
+        if (m_CardData.GetCardType() != ECardType.Building)
         {
             return;
         }
@@ -289,7 +287,7 @@ public class Card : MonoBehaviour
     public void ToggleUpgrade()
     {
         // Only projects that are blueprints can be upgraded
-        if (m_CardData.GetCardType() != ECardType.Blueprint)
+        if (m_CardData.GetCardType() != ECardType.Building)
         {
             return;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ParhelionTools.Utils;
 
 public class DeckManager
 {

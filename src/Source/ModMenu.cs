@@ -1,6 +1,4 @@
 using UnityEngine;
-using ParhelionTools.Sound;
-using ParhelionTools.Misc;
 
 public class ModMenu : MonoBehaviour {
 

@@ -285,7 +285,7 @@ public class CardJob : MonoBehaviour
         // track total skills so we can multiply by turns worked
         if (bBeingWorked)
         {
-            int[] skilltotals = new int[(int)ESkill.NumSkills];
+            int[] skilltotals = new int[(int)ESkill.Count - 1];
 
             for (int i = 0; i < m_aWorkerList.Length; i++)
             {
@@ -296,13 +296,13 @@ public class CardJob : MonoBehaviour
 
                 CardData workerData = worker.GetComponent<Card>().GetCardData();
 
-                for (int j = (int)ESkill.None; j < (int)ESkill.NumSkills; ++j)
+                for (int j = 0; j < (int)ESkill.Count - 1; ++j)
                 {
                     skilltotals[j] += workerData.GetSkillTotal((ESkill)j);
                 }
             }
 
-            for (int i = (int)ESkill.None; i < (int)ESkill.NumSkills; ++i)
+            for (int i = 0; i < (int)ESkill.Count - 1; ++i)
             {
                 skilltotals[i] += m_CardData.GetTotalWorkerSkills((ESkill)i);
 

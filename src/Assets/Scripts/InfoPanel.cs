@@ -126,7 +126,7 @@ public class InfoPanel : MonoBehaviour
         //Play popup
         m_PopupPanel.Show(v3Pos);
         
-        if (cardData.GetCardType() == ECard.Construction && !cardData.GetComplete())
+        if (cardData.GetCardType() == ECardType.Building && !cardData.GetComplete())
         {
             m_sSoundManager.PlaySound("EventConstruction", ESoundType.Event);
         }

@@ -70,7 +70,7 @@ public class InfoPanelButtons : MonoBehaviour
 
         CardData cardData = sCard.GetCardData();
 
-        if (cardData.GetCardType() == ECard.Construction)
+        if (cardData.GetCardType() == ECardType.Building)
         {
             //Show buttons
             m_oPowerButton.SetActive(true);

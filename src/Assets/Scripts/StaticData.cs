@@ -1,5 +1,4 @@
 using ParhelionTools.Assertions;
-using ParhelionTools.Inspectors;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using UnityEngine.Timeline;
 using UnityEngine.Playables;
 
 using ParhelionTools.Assertions;
-using ParhelionTools.Utils;
 
 // Combat Tray exposes all the variables needed to display combat at precise times. A timeline should
 // be exported to this object. 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using MoonSharp.Interpreter;
-using SylefenTools.Assertions;
+using ParhelionTools.Assertions;
 
 public class ModuleSetup : ModuleBase
 {

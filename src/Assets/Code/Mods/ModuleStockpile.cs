@@ -1,6 +1,6 @@
 using UnityEngine;
 using MoonSharp.Interpreter;
-using SylefenTools.Assertions;
+using ParhelionTools.Assertions;
 
 //Interface for Stockpile. Handles Total values within the game.
 public class ModuleStockpile : ModuleBase

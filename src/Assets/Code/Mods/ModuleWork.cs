@@ -1,6 +1,6 @@
 using UnityEngine;
 using MoonSharp.Interpreter;
-using SylefenTools.Assertions;
+using ParhelionTools.Assertions;
 
 //Provides details about the work being done on the card, and the workers.
 public class ModuleWork : ModuleBase

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SylefenTools.Assertions;
+using ParhelionTools.Assertions;
 
 //Debug saving and loading of the cards in play and unlocked cards.
 public class SaveManager

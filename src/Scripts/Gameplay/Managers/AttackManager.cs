@@ -84,7 +84,7 @@ public class AttackManager
 
         if (m_nAttackTurnCounter == m_nCurrentAttackDelay)
         {
-            m_CardManager.StartAttack();
+            m_CardManager.StartAttack(null);
         }
 
         if (m_nAttackTurnCounter > m_nCurrentAttackDelay)

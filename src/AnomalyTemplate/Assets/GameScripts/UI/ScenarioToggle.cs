@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class ScenarioToggle : MonoBehaviour
+public partial class ScenarioToggle : MonoBehaviour
 {
     public delegate void ToggleCallback(ScenarioToggle toggle);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public class ScenarioToggle : MonoBehaviour
+public partial class ScenarioToggle : MonoBehaviour
 {
 	public Text m_Text = null;
 

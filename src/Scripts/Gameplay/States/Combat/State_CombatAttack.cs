@@ -13,7 +13,7 @@ public class State_CombatAttack : CombatStateBase
 	{
         if (m_sCombatTray.AdvanceActors())
         {
-            stateMachine.ChangeState((int)ActionCombat.EState.Damage);
+            stateMachine.ChangeState((int)ECombatState.Death);
         }
     }
 

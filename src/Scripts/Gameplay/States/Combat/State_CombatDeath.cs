@@ -45,7 +45,7 @@ public class State_CombatDeath : CombatStateBase
 
         if (m_fTimer >= m_fDelay)
         {
-            stateMachine.ChangeState((int)ActionCombat.EState.Results);
+            stateMachine.ChangeState((int)ECombatState.HideTray);
         }
     }
 

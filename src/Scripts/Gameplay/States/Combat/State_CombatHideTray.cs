@@ -18,7 +18,7 @@ public class State_CombatHideTray : CombatStateBase
 		Assert.Valid(m_sCombatTray);
 		if (m_sCombatTray.GetAnimating() == false)
         {
-            stateMachine.ChangeState((int)ActionCombat.EState.Complete);
+            stateMachine.ChangeState((int)ECombatState.Result);
         }
     }
 

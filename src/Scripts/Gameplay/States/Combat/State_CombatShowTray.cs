@@ -27,7 +27,7 @@ public class State_CombatShowTray : CombatStateBase
 			
 			if (m_fTimer >= 0.4f)
             {
-                stateMachine.ChangeState((int)ActionCombat.EState.Attack);
+                stateMachine.ChangeState((int)ECombatState.Attack);
             }
         }
     }

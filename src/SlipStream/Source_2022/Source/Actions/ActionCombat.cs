@@ -11,17 +11,17 @@ public class ActionCombat : ActionBase
     {
         // Push in all valid states
         m_StateMachine = new StateMachine();
-        m_StateMachine.AddState((int)ECombatActionState.ShowTray, new State_CombatShowTray(this));
-        m_StateMachine.AddState((int)ECombatActionState.Attack, new State_CombatAttack(this));
-        m_StateMachine.AddState((int)ECombatActionState.Death, new State_CombatDeath(this));
-        m_StateMachine.AddState((int)ECombatActionState.HideTray, new State_CombatHideTray(this));
-        m_StateMachine.AddState((int)ECombatActionState.Result, new State_CombatResult(this));
+        m_StateMachine.AddState((int)ECombatState.ShowTray, new State_CombatShowTray(this));
+        m_StateMachine.AddState((int)ECombatState.Attack, new State_CombatAttack(this));
+        m_StateMachine.AddState((int)ECombatState.Death, new State_CombatDeath(this));
+        m_StateMachine.AddState((int)ECombatState.HideTray, new State_CombatHideTray(this));
+        m_StateMachine.AddState((int)ECombatState.Result, new State_CombatResult(this));
     }
 
     public override void OnEnter()
     {
         // Start the state
-        m_StateMachine.ChangeState((int)ECombatActionState.ShowTray);
+        m_StateMachine.ChangeState((int)ECombatState.ShowTray);
     }
 
     public override void OnUpdate()

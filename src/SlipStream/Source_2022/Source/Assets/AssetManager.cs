@@ -1,5 +1,4 @@
 using ParhelionTools.Assertions;
-using ParhelionTools.Utils;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;

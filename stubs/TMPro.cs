@@ -1,0 +1,52 @@
+// Stand-in for Unity's TextMeshPro: text components whose bounds are sized from their text. Nothing is drawn.
+using UnityEngine;
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight, Midline }
+    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2 }
+
+    public class TMP_Text : UnityEngine.UI.MaskableGraphic
+    {
+        public const float CharWidth = 0.5f;
+        public const float LineHeight = 1.2f;
+        private string m_szText = "";
+        public float fontSize = 1f;
+        public TextAlignmentOptions alignment;
+        public FontStyles fontStyle;
+        public bool enableAutoSizing;
+        public bool enableWordWrapping = true;
+
+        public string text { get => m_szText; set => m_szText = value ?? ""; }
+        public void SetText(string szText) => text = szText;
+        public void SetText(string szFormat, float arg0) => text = szFormat.Replace("{0}", arg0.ToString());
+        public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
+
+        // Sized from the text: the longest line's characters by the line count, at the font size
+        public Bounds textBounds
+        {
+            get
+            {
+                string[] lines = StripTags(m_szText).Split('\n');
+                int nWidest = 0;
+                foreach (string l in lines) nWidest = Mathf.Max(nWidest, l.Length);
+                Vector3 size = new Vector3(nWidest * CharWidth * fontSize, (m_szText.Length == 0 ? 0 : lines.Length) * LineHeight * fontSize, 0);
+                return new Bounds(Vector3.zero, size);
+            }
+        }
+        public float preferredWidth => textBounds.size.x;
+        public float preferredHeight => textBounds.size.y;
+        public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
+        public Vector2 GetPreferredValues(string szText) { string s = m_szText; m_szText = szText; Vector2 v = GetPreferredValues(); m_szText = s; return v; }
+
+        private static string StripTags(string s) => System.Text.RegularExpressions.Regex.Replace(s, "<[^>]*>", "");
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TextMeshPro : TMP_Text
+    {
+        public int sortingOrder;
+        public Renderer renderer => GetComponent<Renderer>();
+    }
+}
