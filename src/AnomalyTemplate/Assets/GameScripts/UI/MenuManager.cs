@@ -13,9 +13,7 @@ using Parhelion.Scripting;
 using Parhelion.Scripting.Menu;
 using Parhelion.Serialize.XML;
 using Parhelion.Serialize;
-using Parhelion.IO;
 using Parhelion.Config;
-using Parhelion.Unity.XML;
 using Parhelion.Unity.Coroutines;
 
 [XmlRoot("MenuManager")]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using Parhelion.XML;
 using Parhelion.Serialize.XML;
 
 public delegate void OnEntryClicked(GameObject oObject);

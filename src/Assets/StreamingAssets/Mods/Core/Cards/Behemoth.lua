@@ -1,0 +1,13 @@
+function Init()
+    Card.SetType("Attack")
+    Card.SetName("Behemoth")
+    Card.SetDescription("A huge beast that tears through walls.")
+    Card.SetImage("Card_Behemoth")
+    Card.SetHealth(3)
+    Card.AddSkill("Combat")
+    Card.AddSkill("Combat")
+    Card.AddSkill("Combat")
+    Card.SetAttackAnimation("AttackClaw")
+    Card.AddAttackSound("AttackClaw1")
+    Card.AddDestructionSound("CreatureDeath1")
+end

@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Attack")
+    Card.SetName("Crawler")
+    Card.SetDescription("A small, fast creature that hunts in packs.")
+    Card.SetImage("Card_Crawler")
+    Card.SetHealth(1)
+    Card.AddSkill("Combat")
+    Card.SetAttackAnimation("AttackClaw")
+    Card.AddAttackSound("AttackClaw1")
+    Card.AddDestructionSound("CreatureDeath1")
+end

@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Farm")
+    Card.SetDescription("Grows food for the colony.")
+    Card.SetImage("Card_Farm")
+    Card.SetHealth(3)
+    Card.SetLabourCost(3)
+    Card.SetMaterialCost(10)
+    Card.ProduceFood(5)
+    Card.SetUpgradesTo("Greenhouse")
+end

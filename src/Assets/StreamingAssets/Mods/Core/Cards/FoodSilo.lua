@@ -1,0 +1,10 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Food Silo")
+    Card.SetDescription("Stores more food.")
+    Card.SetImage("Card_FoodSilo")
+    Card.SetHealth(2)
+    Card.SetLabourCost(2)
+    Card.SetMaterialCost(5)
+    Card.ProduceFoodStorage(20)
+end

@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Generator")
+    Card.SetDescription("Burns fuel to power the colony.")
+    Card.SetImage("Card_Generator")
+    Card.SetHealth(3)
+    Card.SetLabourCost(3)
+    Card.SetMaterialCost(15)
+    Card.ProducePower(3)
+    Card.ProducePollution(1)
+end

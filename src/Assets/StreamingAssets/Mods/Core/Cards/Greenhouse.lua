@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Greenhouse")
+    Card.SetDescription("A powered farm that grows food all year round.")
+    Card.SetImage("Card_Greenhouse")
+    Card.SetHealth(3)
+    Card.SetLabourCost(4)
+    Card.SetMaterialCost(15)
+    Card.ProduceFood(8)
+    Card.SetPowerUpkeep(1)
+end

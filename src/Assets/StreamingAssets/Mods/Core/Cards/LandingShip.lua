@@ -1,0 +1,18 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Landing Ship")
+    Card.SetDescription("The ship that brought the colony here. Supplies arrive every few turns.")
+    Card.SetImage("Card_LandingShip")
+    Card.SetHealth(5)
+    Card.SetLabourCost(10)
+    Card.ProduceHouses(5)
+    Card.ProduceFoodStorage(20)
+    Card.ProduceWaterStorage(20)
+    Card.SetCanDemolish(false)
+    Card.AddEvent("DropSupplies", 3)
+end
+
+function DropSupplies()
+    Game.SpawnCard("SupplyDrop")
+    Card.RepeatEvent("DropSupplies")
+end

@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Mine")
+    Card.SetDescription("Digs up materials, and dirties the air.")
+    Card.SetImage("Card_Mine")
+    Card.SetHealth(3)
+    Card.SetLabourCost(4)
+    Card.SetMaterialCost(10)
+    Card.ProduceMaterials(3)
+    Card.ProducePollution(1)
+end

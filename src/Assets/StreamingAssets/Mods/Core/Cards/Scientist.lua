@@ -1,0 +1,13 @@
+function Init()
+    Card.SetType("Colonist")
+    Card.SetName("Scientist")
+    Card.SetImage("Card_Colonist")
+    Card.AssignRandomBiography()
+    Card.AddRandomTraits()
+    Card.AssignRandomAppearance("Character")
+    Card.AddSkill("Research")
+    Card.SetHealth(3)
+    Card.SetFoodUpkeep(1)
+    Card.SetWaterUpkeep(1)
+    Card.SetLevelUpEnabled(true)
+end

@@ -1,0 +1,13 @@
+function Init()
+    Card.SetType("Colonist")
+    Card.SetName("Soldier")
+    Card.SetImage("Card_Colonist")
+    Card.AssignRandomBiography()
+    Card.AddTrait("Veteran")
+    Card.AssignRandomAppearance("Soldier")
+    Card.AddSkill("Combat")
+    Card.SetHealth(3)
+    Card.SetFoodUpkeep(1)
+    Card.SetWaterUpkeep(1)
+    Card.SetLevelUpEnabled(true)
+end

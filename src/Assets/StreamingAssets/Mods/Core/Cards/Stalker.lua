@@ -1,0 +1,12 @@
+function Init()
+    Card.SetType("Attack")
+    Card.SetName("Stalker")
+    Card.SetDescription("A patient predator drawn by the colony's noise.")
+    Card.SetImage("Card_Stalker")
+    Card.SetHealth(2)
+    Card.AddSkill("Combat")
+    Card.AddSkill("Combat")
+    Card.SetAttackAnimation("AttackClaw")
+    Card.AddAttackSound("AttackClaw1")
+    Card.AddDestructionSound("CreatureDeath1")
+end

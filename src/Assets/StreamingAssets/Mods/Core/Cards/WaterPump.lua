@@ -1,0 +1,11 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Water Pump")
+    Card.SetDescription("Pumps clean water from deep below.")
+    Card.SetImage("Card_WaterPump")
+    Card.SetHealth(3)
+    Card.SetLabourCost(3)
+    Card.SetMaterialCost(10)
+    Card.ProduceWater(5)
+    Card.SetPowerUpkeep(1)
+end

@@ -1,0 +1,10 @@
+function Init()
+    Card.SetType("Building")
+    Card.SetName("Water Tank")
+    Card.SetDescription("Stores more water.")
+    Card.SetImage("Card_WaterTank")
+    Card.SetHealth(2)
+    Card.SetLabourCost(2)
+    Card.SetMaterialCost(5)
+    Card.ProduceWaterStorage(20)
+end

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ModStatus
+{
+    public string folder;
+    public bool enabled;
+}
