@@ -59,18 +59,16 @@ namespace UnityEngine
                 case "set":
                     GameObject oSet = Resolve(args[1]);
                     float fValue = float.Parse(args[2], CultureInfo.InvariantCulture);
-                    if (oSet.GetComponent<Slider>() is Slider slider) slider.value = fValue;
-                    else if (oSet.GetComponent<Scrollbar>() is Scrollbar bar) bar.value = fValue;
+                    if (oSet.GetComponent<Slider>() is Slider slider) Frame(() => slider.value = fValue);
+                    else if (oSet.GetComponent<Scrollbar>() is Scrollbar bar) Frame(() => bar.value = fValue);
                     else throw new Exception(args[1] + " is neither a slider nor a scrollbar");
-                    break;
-                case "click": Click(Resolve(args[1]), 0); break;
-                case "rclick": Click(Resolve(args[1]), 1); break;
-                case "hover": Hover(Resolve(args[1])); break;
-                case "drag": Drag(Resolve(args[1]), args[2]); break;
+                    return true;
+                case "click": GameObject oClick = Resolve(args[1]); Frame(() => Click(oClick, 0)); return true;
+                case "rclick": GameObject oRight = Resolve(args[1]); Frame(() => Click(oRight, 1)); return true;
+                case "hover": GameObject oHover = Resolve(args[1]); Frame(() => Hover(oHover)); return true;
+                case "drag": Drag(Resolve(args[1]), args[2]); return true;
                 default: throw new Exception("unknown command " + args[0]);
             }
-            Frame();
-            return true;
         }
 
         private static List<string> Split(string szLine)
@@ -190,35 +188,45 @@ namespace UnityEngine
             SendMouse(o, "OnMouseEnter");
         }
 
-        // A left drag of the object onto a target object or onto x,y in world units
+        // A left drag of the object onto a target object or onto x,y in world units, over a few frames
         private static void Drag(GameObject o, string szTarget)
         {
-            Hover(o);
-            PointerEventData data = new PointerEventData { button = PointerEventData.InputButton.Left, position = Input.mousePosition, pressPosition = Input.mousePosition };
-            Input.SetMouseButton(0, true);
-            Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
-            Frame();
-            data.dragging = true;
-            GameObject oDrag = Execute<IBeginDragHandler>(o, h => h.OnBeginDrag(data)) ?? o;
-            Frame();
-            GameObject oTarget = null;
-            string[] xy = szTarget.Split(',');
-            if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
-                MoveTo(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)), false);
-            else
+            PointerEventData data = new PointerEventData { button = PointerEventData.InputButton.Left };
+            GameObject oDrag = o, oTarget = null;
+            Frame(() =>
             {
-                oTarget = Resolve(szTarget);
-                MoveTo(ScreenPos(oTarget), IsUI(oTarget));
-            }
-            data.position = Input.mousePosition;
-            Execute<IDragHandler>(oDrag, h => h.OnDrag(data));
-            Frames(2);
-            Execute<IDragHandler>(oDrag, h => h.OnDrag(data));
-            Input.SetMouseButton(0, false);
-            Execute<IPointerUpHandler>(o, h => h.OnPointerUp(data));
-            if (oTarget != null) Execute<IDropHandler>(oTarget, h => h.OnDrop(data));
-            Execute<IEndDragHandler>(oDrag, h => h.OnEndDrag(data));
-            data.dragging = false;
+                Hover(o);
+                data.position = data.pressPosition = Input.mousePosition;
+                Input.SetMouseButton(0, true);
+                Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
+            });
+            Frame(() =>
+            {
+                data.dragging = true;
+                oDrag = Execute<IBeginDragHandler>(o, h => h.OnBeginDrag(data)) ?? o;
+            });
+            Frame(() =>
+            {
+                string[] xy = szTarget.Split(',');
+                if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                    MoveTo(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)), false);
+                else
+                {
+                    oTarget = Resolve(szTarget);
+                    MoveTo(ScreenPos(oTarget), IsUI(oTarget));
+                }
+                data.position = Input.mousePosition;
+                Execute<IDragHandler>(oDrag, h => h.OnDrag(data));
+            });
+            Frame(() => Execute<IDragHandler>(oDrag, h => h.OnDrag(data)));
+            Frame(() =>
+            {
+                Input.SetMouseButton(0, false);
+                Execute<IPointerUpHandler>(o, h => h.OnPointerUp(data));
+                if (oTarget != null) Execute<IDropHandler>(oTarget, h => h.OnDrop(data));
+                Execute<IEndDragHandler>(oDrag, h => h.OnEndDrag(data));
+                data.dragging = false;
+            });
         }
 
         // The screen as text: each active object that shows text, an image or a sprite, or can be clicked

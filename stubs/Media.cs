@@ -43,6 +43,7 @@ namespace UnityEngine
         private readonly List<float> m_lOneShots = new List<float>();
 
         public void Play() { if (clip == null) return; time = 0f; isPlaying = true; }
+        private void Awake() { if (playOnAwake) Play(); }
         public void Stop() { isPlaying = false; time = 0f; }
         public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c, float fVolumeScale = 1f) { if (c != null) m_lOneShots.Add(c.length); }

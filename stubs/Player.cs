@@ -126,13 +126,17 @@ namespace UnityEngine
         private static bool Live(MonoBehaviour mb) => mb && mb.m_bAwoken && mb.enabled && mb.gameObject.activeInHierarchy && mb.gameObject.IsInScene;
 
         // One frame: Start, Update, coroutines, LateUpdate, then end-of-frame destruction and scene loads
-        public static void Frame()
+        public static void Frame() => Frame(null);
+
+        // The input step runs after the Start calls, where Unity's EventSystem dispatches pointer events
+        public static void Frame(Action input)
         {
             Time.Advance();
             List<MonoBehaviour> l = new List<MonoBehaviour>();
             foreach (GameObject o in GameObject.s_lAll.ToArray())
                 if (o && o.IsInScene) foreach (Component c in o.m_lComponents.ToArray()) if (c is MonoBehaviour mb) l.Add(mb);
             foreach (MonoBehaviour mb in l) if (Live(mb) && !mb.m_bStarted) { mb.m_bStarted = true; Send(mb, "Start"); }
+            input?.Invoke();
             foreach (MonoBehaviour mb in l) if (Live(mb) && mb.m_bStarted) Send(mb, "Update");
             foreach (Coroutine co in s_lCoroutines.ToArray())
             {

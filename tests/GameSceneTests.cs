@@ -44,18 +44,21 @@ public class GameSceneTests : IDisposable
         return condition();
     }
 
-    // The scene built by the start's builder loads the Core mod and reaches the main phase; End Turn runs the
-    // phases back to the next main phase
+    // The scene built by the start's builder loads the Core mod and, once the scenario's first tutorial is closed,
+    // reaches the main phase; End Turn runs the phases back to the next main phase
     [Fact]
     public void GameReachesMainPhaseAndEndsTurn()
     {
         SceneManager.LoadSceneNow(1);
         GameManager sGameManager = GameManager.GetInstance();
+        Assert.True(FramesUntil(() => !UIManager.GetInstance().m_oLoadingScreen.activeSelf, 300), "still loading");
+        Player.Frames(60);
+        Player.Do("click Tutorial0/CloseTutorialButton");
         Assert.True(FramesUntil(() => sGameManager.GetMainPhaseActive(), 300), "no main phase");
-        Assert.False(UIManager.GetInstance().m_oLoadingScreen.activeSelf);
         Assert.True(sGameManager.GetCardManager().GetCardsInPlayCount() > 0);
         Assert.Empty(m_Errors);
 
+        Player.Frames(30);
         int nTurns = ScoreManager.GetTurns();
         Player.Do("click EndTurnButton");
         Assert.True(FramesUntil(() => ScoreManager.GetTurns() > nTurns && sGameManager.GetMainPhaseActive(), 600), "no next main phase");

@@ -14,20 +14,20 @@ public class MenuSceneTests : IDisposable
     readonly string m_szDataPath;
     readonly string m_szOldDataPath = Application.dataPath;
 
-    // Each test: the shipped Core mod plus an "Extra" mod named by its Mod.lua, in a data folder of its own
+    // Each test: the shipped data plus an "Extra" mod named by its Mod.lua, in a data folder of its own
     public MenuSceneTests()
     {
         Application.logMessageReceived += OnLog;
         string szRoot = Path.Combine(Path.GetTempPath(), "MenuSceneTests_" + Guid.NewGuid().ToString("N"));
         m_szDataPath = Path.Combine(szRoot, "Assets");
-        string szMods = Path.Combine(m_szDataPath, "StreamingAssets", "Mods");
-        string szCore = Path.Combine(AppContext.BaseDirectory, "Assets", "StreamingAssets", "Mods", "Core");
-        foreach (string szFile in Directory.GetFiles(szCore, "*", SearchOption.AllDirectories))
+        string szShipped = Path.Combine(AppContext.BaseDirectory, "Assets");
+        foreach (string szFile in Directory.GetFiles(szShipped, "*", SearchOption.AllDirectories))
         {
-            string szTo = Path.Combine(szMods, "Core", Path.GetRelativePath(szCore, szFile));
+            string szTo = Path.Combine(m_szDataPath, Path.GetRelativePath(szShipped, szFile));
             Directory.CreateDirectory(Path.GetDirectoryName(szTo));
             File.Copy(szFile, szTo);
         }
+        string szMods = Path.Combine(m_szDataPath, "StreamingAssets", "Mods");
         Directory.CreateDirectory(Path.Combine(szMods, "Extra"));
         File.WriteAllText(Path.Combine(szMods, "Extra", "Mod.lua"), "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n");
 

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -10,9 +12,13 @@ public class ResourceTests
 
     public ResourceTests()
     {
-        SceneManager.RegisterScene(1, "Game", GameScene.Build);
+        Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
+        StaticData.SetModConfig(null);
+        StaticData.SetScenarioID("TemperateWorld");
+        StaticData.ResetAnomalyList();
+        Program.RegisterScenes();
         SceneManager.LoadSceneNow(1);
-        for (int i = 0; i < 600 && !(GameManager.GetInstance() && GameManager.GetInstance().GetMainPhaseActive()); i++)
+        for (int i = 0; i < 300 && UIManager.GetInstance().m_oLoadingScreen.activeSelf; i++)
             Player.Frame();
         GameManager gm = GameManager.GetInstance();
         m_RM = gm.GetResourceManager();

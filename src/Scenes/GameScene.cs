@@ -14,9 +14,7 @@ public static partial class GameScene
         UIManager sUIManager = sCanvas.gameObject.AddComponent<UIManager>();
         GameManager sGameManager = SceneKit.Make<GameManager>("GameManager");
 
-        AudioMixer mixer = new AudioMixer { name = "MainMixer" };
-        mixer.Expose("MusicVolume", 0f);
-        mixer.Expose("SoundVolume", 0f);
+        AudioMixer mixer = SceneKit.Mixer;
 
         sGameManager.m_oCardPrefab = BuildCardPrefab();
         sGameManager.m_oCharacterOverlay = BuildCharacterOverlay();
@@ -178,7 +176,6 @@ public static partial class GameScene
         sCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
         sCamera.orthographic = true;
         sCamera.cullingMask = 1 << nCombat;
-        sCamera.depth = 1;
         sCamera.gameObject.AddComponent<CombatCamera>();
         sTray.m_oCombatCamera = sCamera.gameObject;
 

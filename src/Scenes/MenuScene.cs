@@ -16,9 +16,7 @@ public static class MenuScene
 
         SceneKit.SpriteRenderer("Ship", null, "Ship").gameObject.AddComponent<ShipShake>();
 
-        AudioMixer mixer = new AudioMixer { name = "MainMixer" };
-        mixer.Expose("MusicVolume", 0f);
-        mixer.Expose("SoundVolume", 0f);
+        AudioMixer mixer = SceneKit.Mixer;
         AudioMixerGroup musicGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
         AudioMixerGroup soundGroup = new AudioMixerGroup { name = "Sound", audioMixer = mixer };
 

@@ -1,11 +1,23 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 // What the scene builders share: objects made as the Unity editor would make them
 public static class SceneKit
 {
+    // The audio mixer asset, one for every scene
+    public static readonly AudioMixer Mixer = MakeMixer();
+
+    private static AudioMixer MakeMixer()
+    {
+        AudioMixer mixer = new AudioMixer { name = "MainMixer" };
+        mixer.Expose("MusicVolume", 0f);
+        mixer.Expose("SoundVolume", 0f);
+        return mixer;
+    }
+
     public static GameObject Make(string szName, Transform parent = null, int nLayer = 0)
     {
         GameObject o = new GameObject(szName);

@@ -4,17 +4,20 @@ function Init()
 end
 
 function StartGame()
-    Game.SetCardComplete(Game.SpawnCard("LandingShip"))
-    Game.SetCardComplete(Game.SpawnCard("Farm"))
-    Game.SetCardComplete(Game.SpawnCard("WaterPump"))
     local nGenerator = Game.SpawnCard("Generator")
     Game.SetCardComplete(nGenerator)
     Game.AddCardCondition(nGenerator, "Damage")
+    Game.SetCardComplete(Game.SpawnCard("LandingShip"))
+    Game.SetCardComplete(Game.SpawnCard("Farm"))
+    Game.SetCardComplete(Game.SpawnCard("WaterPump"))
 
     Game.SpawnCard("Engineer")
     Game.SpawnCard("Scientist")
     Game.SpawnCard("Soldier")
     Game.SpawnCard("Colonist")
+    Game.SpawnCard("Geology")
+    Game.SpawnCard("Hydroponics")
+    Game.SpawnCard("Survey")
 
     Stockpile.SetMaterials(40)
     Stockpile.SetPolymers(0)
@@ -29,9 +32,6 @@ function StartGame()
     Game.UnlockCard("FoodSilo")
     Game.UnlockCard("WaterTank")
     Game.UnlockCard("Turret")
-    Game.UnlockCard("Geology")
-    Game.UnlockCard("Hydroponics")
-    Game.UnlockCard("Survey")
 
     -- First attack after 4 turns while threat stays low
     Setup.SetAttackDelay(0, 4)

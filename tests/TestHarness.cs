@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+// What the scene tests share: the start's scenes on the shipped data, errors caught, frames run until a condition holds
+public abstract class SceneTest : IDisposable
+{
+    protected readonly List<string> m_Errors = new List<string>();
+    private readonly string m_szOldDataPath = Application.dataPath;
+
+    protected SceneTest()
+    {
+        Application.logMessageReceived += OnLog;
+        Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
+        StaticData.SetModConfig(null);
+        StaticData.SetScenarioID("TemperateWorld");
+        StaticData.ResetAnomalyList();
+        Player.QuitRequested = false;
+        Program.RegisterScenes();
+    }
+
+    public virtual void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        Application.dataPath = m_szOldDataPath;
+    }
+
+    private void OnLog(string szMessage, string szStack, LogType type)
+    {
+        if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
+            m_Errors.Add(szMessage);
+    }
+
+    protected static bool FramesUntil(Func<bool> condition, int nMax = 600)
+    {
+        for (int i = 0; i < nMax; i++)
+        {
+            if (condition())
+                return true;
+            Player.Frame();
+        }
+        return condition();
+    }
+
+    // A new game of the default scenario, in its first main phase with the first tutorial closed
+    protected static GameManager StartGame()
+    {
+        SceneManager.LoadSceneNow(1);
+        GameManager sGameManager = GameManager.GetInstance();
+        FramesUntil(() => !UIManager.GetInstance().m_oLoadingScreen.activeSelf);
+        Player.Frames(60);
+        Player.Do("click Tutorial0/CloseTutorialButton");
+        FramesUntil(() => sGameManager.GetMainPhaseActive());
+        return sGameManager;
+    }
+}
