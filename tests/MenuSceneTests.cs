@@ -8,16 +8,13 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuSceneTests : IDisposable
+public class MenuSceneTests : SceneTest
 {
-    readonly List<string> m_Errors = new List<string>();
     readonly string m_szDataPath;
-    readonly string m_szOldDataPath = Application.dataPath;
 
     // Each test: the shipped data plus an "Extra" mod named by its Mod.lua, in a data folder of its own
     public MenuSceneTests()
     {
-        Application.logMessageReceived += OnLog;
         string szRoot = Path.Combine(Path.GetTempPath(), "MenuSceneTests_" + Guid.NewGuid().ToString("N"));
         m_szDataPath = Path.Combine(szRoot, "Assets");
         string szShipped = Path.Combine(AppContext.BaseDirectory, "Assets");
@@ -31,21 +28,13 @@ public class MenuSceneTests : IDisposable
         Directory.CreateDirectory(Path.Combine(szMods, "Extra"));
         File.WriteAllText(Path.Combine(szMods, "Extra", "Mod.lua"), "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n");
 
-        Program.RegisterScenes();
         Application.dataPath = m_szDataPath;
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        Application.logMessageReceived -= OnLog;
-        Application.dataPath = m_szOldDataPath;
+        base.Dispose();
         Directory.Delete(Path.GetDirectoryName(m_szDataPath), true);
-    }
-
-    void OnLog(string szMessage, string szStack, LogType type)
-    {
-        if (type == LogType.Error || type == LogType.Exception)
-            m_Errors.Add(szMessage);
     }
 
     static void Do(params string[] args)

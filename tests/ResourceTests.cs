@@ -1,25 +1,17 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // The economy's rules, on cards put into play in a loaded Game scene (Core mod) with their stats set by hand
-public class ResourceTests
+public class ResourceTests : SceneTest
 {
     ResourceManager m_RM;
     CardManager m_CM;
 
     public ResourceTests()
     {
-        Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
-        StaticData.SetModConfig(null);
-        StaticData.SetScenarioID("TemperateWorld");
-        StaticData.ResetAnomalyList();
-        Program.RegisterScenes();
         SceneManager.LoadSceneNow(1);
-        for (int i = 0; i < 300 && UIManager.GetInstance().m_oLoadingScreen.activeSelf; i++)
-            Player.Frame();
+        FramesUntil(() => !UIManager.GetInstance().m_oLoadingScreen.activeSelf);
         GameManager gm = GameManager.GetInstance();
         m_RM = gm.GetResourceManager();
         m_CM = gm.GetCardManager();
