@@ -44,6 +44,7 @@ public class CardDeck
     public void AddCard(string szCardPrototypeName)
     {
         m_Deck.Add(szCardPrototypeName);
+        m_bShuffled = false;
     }
 
     public string DrawCard()
