@@ -55,4 +55,44 @@ public abstract class SceneTest : IDisposable
         FramesUntil(() => sGameManager.GetMainPhaseActive());
         return sGameManager;
     }
+
+    // The engineer repairs the generator and the second tutorial is closed: End Turn is shown
+    protected static GameManager StartPlaying()
+    {
+        GameManager sGameManager = StartGame();
+        Player.Do("drag \"Card (Engineer)\" \"Card (Generator)\"");
+        FramesUntil(() => UIManager.GetInstance().m_TutorialManager.GetTutorialShowing());
+        Player.Frames(30);
+        Player.Do("click Tutorial1/CloseTutorialButton");
+        FramesUntil(() => UIManager.GetInstance().m_sEndTurnButton.interactable);
+        return sGameManager;
+    }
+
+    // End Turn until the next main phase, answering what the turn waits on on the way
+    protected static void EndTurn(GameManager sGameManager)
+    {
+        int nTurns = ScoreManager.GetTurns();
+        FramesUntil(() => UIManager.GetInstance().m_sEndTurnButton.interactable);
+        Player.Do("click EndTurnButton");
+        FramesUntil(() =>
+        {
+            Answer();
+            return ScoreManager.GetTurns() > nTurns && sGameManager.GetMainPhaseActive();
+        }, 1200);
+        FramesUntil(() => UIManager.GetInstance().m_sEndTurnButton.interactable);
+    }
+
+    // A choice gets its first option, a tutorial or a message is closed
+    private static void Answer()
+    {
+        UIManager sUI = UIManager.GetInstance();
+        string szButton = sUI.m_ChoicePanel.IsShowing() ? "Option0"
+            : sUI.m_TutorialManager.GetTutorialShowing() ? "CloseTutorialButton"
+            : sUI.m_InfoPanel.GetIsReady() ? "CloseInfoButton" : null;
+        if (szButton == null)
+            return;
+        Player.Frames(10);
+        Player.Do("click " + szButton);
+        Player.Frames(10);
+    }
 }
