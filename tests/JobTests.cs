@@ -55,6 +55,7 @@ public class JobTests : SceneTest
         Player.Do("click BuildButton");
         Player.Frames(5);
         Assert.Contains("UICardMine", Player.Do("show"));
+        Assert.Equal(1, ScoreManager.GetTechnologies());
         Assert.Empty(m_Errors);
     }
 
@@ -89,6 +90,7 @@ public class JobTests : SceneTest
         EndTurn(g);
         Assert.DoesNotContain("Card (Farm)", Player.Do("show"));
         Assert.Equal(50, Materials(g));
+        Assert.Equal(1, ScoreManager.GetDemomlished());
         Assert.Empty(m_Errors);
     }
 
