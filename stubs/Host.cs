@@ -131,10 +131,9 @@ namespace UnityEngine
             return cam != null ? cam.WorldToScreenPoint(o.transform.position) : Vector3.zero;
         }
 
-        private static void MoveTo(Vector3 v3Screen, bool bUI)
+        private static void MoveTo(Vector3 v3Screen)
         {
             Input.mousePosition = new Vector3(v3Screen.x, v3Screen.y, 0);
-            PointerOverUI = bUI;
         }
 
         // The nearest handler up the hierarchy gets the event, as in Unity's ExecuteEvents
@@ -168,14 +167,13 @@ namespace UnityEngine
             data.pointerPress = Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
             if (nButton == 0) SendMouse(o, "OnMouseDown");
             Input.SetMouseButton(nButton, false);
-            Execute<IPointerUpHandler>(o, h => h.OnPointerUp(data));
             if (nButton == 0) SendMouse(o, "OnMouseUp");
             Execute<IPointerClickHandler>(o, h => h.OnPointerClick(data));
         }
 
         private static void Hover(GameObject o)
         {
-            MoveTo(ScreenPos(o), IsUI(o));
+            MoveTo(ScreenPos(o));
             if (s_oHovered == o) return;
             PointerEventData data = new PointerEventData { position = Input.mousePosition, pointerEnter = o };
             if (s_oHovered)
@@ -209,11 +207,11 @@ namespace UnityEngine
             {
                 string[] xy = szTarget.Split(',');
                 if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
-                    MoveTo(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)), false);
+                    MoveTo(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)));
                 else
                 {
                     oTarget = Resolve(szTarget);
-                    MoveTo(ScreenPos(oTarget), IsUI(oTarget));
+                    MoveTo(ScreenPos(oTarget));
                 }
                 data.position = Input.mousePosition;
                 Execute<IDragHandler>(oDrag, h => h.OnDrag(data));
@@ -222,8 +220,6 @@ namespace UnityEngine
             Frame(() =>
             {
                 Input.SetMouseButton(0, false);
-                Execute<IPointerUpHandler>(o, h => h.OnPointerUp(data));
-                if (oTarget != null) Execute<IDropHandler>(oTarget, h => h.OnDrop(data));
                 Execute<IEndDragHandler>(oDrag, h => h.OnEndDrag(data));
                 data.dragging = false;
             });

@@ -21,9 +21,7 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
         private static readonly bool[] s_abMouse = new bool[3];
-        private static readonly bool[] s_abMouseDown = new bool[3];
         private static readonly bool[] s_abMouseUp = new bool[3];
 
         public static Vector3 mousePosition { get; set; } = new Vector3(Screen.width / 2, Screen.height / 2, 0);
@@ -31,26 +29,21 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetMouseButton(int button) => s_abMouse[button];
-        public static bool GetMouseButtonDown(int button) => s_abMouseDown[button];
         public static bool GetMouseButtonUp(int button) => s_abMouseUp[button];
-        public static bool anyKeyDown => s_Down.Count > 0 || s_abMouseDown[0] || s_abMouseDown[1] || s_abMouseDown[2];
 
         // The player loop's side
         public static void PressKey(KeyCode key) { s_Held.Add(key); s_Down.Add(key); }
-        public static void ReleaseKey(KeyCode key) { if (s_Held.Remove(key)) s_Up.Add(key); }
+        public static void ReleaseKey(KeyCode key) { s_Held.Remove(key); }
         public static void SetMouseButton(int button, bool bDown)
         {
             if (s_abMouse[button] == bDown) return;
             s_abMouse[button] = bDown;
-            if (bDown) s_abMouseDown[button] = true; else s_abMouseUp[button] = true;
+            if (!bDown) s_abMouseUp[button] = true;
         }
         internal static void EndFrame()
         {
             s_Down.Clear();
-            s_Up.Clear();
-            for (int i = 0; i < 3; ++i) { s_abMouseDown[i] = false; s_abMouseUp[i] = false; }
+            for (int i = 0; i < 3; ++i) s_abMouseUp[i] = false;
             mouseScrollDelta = Vector2.zero;
         }
     }
@@ -62,10 +55,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool isLoaded => true;
     }
-
-    public enum LoadSceneMode { Single, Additive }
 
     // Scenes are built in code: the start registers one builder a build index
     public static class SceneManager
@@ -80,7 +70,6 @@ namespace UnityEngine.SceneManagement
             s_lScenes[nBuildIndex] = (szName, build);
         }
         public static Scene GetActiveScene() => s_Active;
-        public static int sceneCountInBuildSettings => s_lScenes.Count;
 
         // As in Unity, the scene changes at the end of the frame
         public static void LoadScene(int nBuildIndex) { s_nPending = nBuildIndex; }

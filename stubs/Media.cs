@@ -45,7 +45,6 @@ namespace UnityEngine
         public void Play() { if (clip == null) return; time = 0f; isPlaying = true; }
         private void Awake() { if (playOnAwake) Play(); }
         public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c, float fVolumeScale = 1f) { if (c != null) m_lOneShots.Add(c.length); }
         public int OneShotsPlaying => m_lOneShots.Count;
 
@@ -75,15 +74,9 @@ namespace UnityEngine
         public float speed = 1f;
         private string m_szState = "";
         private float m_fNormalizedTime;
-        private readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 
         public void Play(string szState, int layer = -1, float normalizedTime = 0f) { m_szState = szState; m_fNormalizedTime = normalizedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = m_fNormalizedTime, m_szName = m_szState };
-        public void SetTrigger(string szName) => m_Params[szName] = true;
-        public void SetBool(string szName, bool b) => m_Params[szName] = b;
-        public bool GetBool(string szName) => m_Params.TryGetValue(szName, out object o) && o is bool b && b;
-        public void SetFloat(string szName, float f) => m_Params[szName] = f;
-        public void SetInteger(string szName, int n) => m_Params[szName] = n;
         private void Update() { m_fNormalizedTime += Time.deltaTime * speed; }
     }
 

@@ -41,23 +41,6 @@ namespace UnityEngine
             Player.s_lDestroyQueue.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Player.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject o = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (o != null) o.transform.root.gameObject.m_bDontDestroy = true;
-        }
-        public static T FindObjectOfType<T>() where T : Object { T[] a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> l = new List<T>();
-            foreach (GameObject o in GameObject.s_lAll)
-            {
-                if (!o || !o.activeInHierarchy || !o.IsInScene) continue;
-                if (o is T go) l.Add(go);
-                foreach (Component c in o.m_lComponents) if (c is T t && !(c is Behaviour b && !b.enabled)) l.Add(t);
-            }
-            return l.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -65,7 +48,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_lAll = new List<GameObject>();
         internal readonly List<Component> m_lComponents = new List<Component>();
         internal bool m_bActiveSelf = true;
-        internal bool m_bDontDestroy = false;
         internal bool m_bPrefab = false;
         private readonly RectTransform m_Transform;
 
@@ -86,7 +68,6 @@ namespace UnityEngine
         public int layer { get; set; } = 0;
         public bool activeSelf => m_bActiveSelf;
         public bool activeInHierarchy => m_bActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string szTag) => tag == szTag;
         // Prefabs are assets: not in the scene, never updated
         internal bool IsInScene => !m_Transform.root.gameObject.m_bPrefab;
 
@@ -149,12 +130,6 @@ namespace UnityEngine
             foreach (GameObject o in s_lAll) if (o && o.name == szName && o.activeInHierarchy && o.IsInScene) return o;
             return null;
         }
-        public static GameObject FindWithTag(string szTag) => FindGameObjectWithTag(szTag);
-        public static GameObject FindGameObjectWithTag(string szTag)
-        {
-            foreach (GameObject o in s_lAll) if (o && o.tag == szTag && o.activeInHierarchy && o.IsInScene) return o;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -164,7 +139,6 @@ namespace UnityEngine
         public Transform transform => m_GameObject.transform;
         public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string szTag) => m_GameObject.tag == szTag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type t) => m_GameObject.GetComponent(t);
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
@@ -196,10 +170,6 @@ namespace UnityEngine
         internal bool m_bStarted = false;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Player.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_bDone = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Player.s_lCoroutines) if (c.m_Routine == routine) c.m_bDone = true; }
-        public void StopAllCoroutines() { foreach (Coroutine c in Player.s_lCoroutines) if (c.m_Owner == this) c.m_bDone = true; }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -213,8 +183,6 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float m_fSeconds; public WaitForSeconds(float seconds) { m_fSeconds = seconds; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal float m_fSeconds; public WaitForSecondsRealtime(float seconds) { m_fSeconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
@@ -226,8 +194,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     // Instantiate: clones a hierarchy with its components' serialized fields; references into the original point at the clones
     internal static class Cloner

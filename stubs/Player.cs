@@ -1,4 +1,4 @@
-// Stand-in for Unity: the player loop (lifecycle calls, coroutines, end-of-frame destruction, scene loads), Time, Input, Screen, Application and Debug.
+// Stand-in for Unity: the player loop (lifecycle calls, coroutines, end-of-frame destruction), Time, Screen, Application and Debug.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,7 +105,6 @@ namespace UnityEngine
             if (w is IEnumerator nested) w = co.m_Owner.StartCoroutine(nested);
             co.m_Wait = w;
             if (w is WaitForSeconds ws) co.m_fWaitUntil = Time.time + ws.m_fSeconds;
-            if (w is WaitForSecondsRealtime wr) co.m_fWaitUntil = Time.unscaledTime + wr.m_fSeconds;
         }
 
         private static bool Waiting(Coroutine co)
@@ -113,10 +112,8 @@ namespace UnityEngine
             switch (co.m_Wait)
             {
                 case WaitForSeconds _: return Time.time < co.m_fWaitUntil;
-                case WaitForSecondsRealtime _: return Time.unscaledTime < co.m_fWaitUntil;
                 case Coroutine c: return !c.m_bDone;
                 case AsyncOperation a: return !a.isDone;
-                case CustomYieldInstruction y: return y.keepWaiting;
                 default: return false;
             }
         }
@@ -192,11 +189,11 @@ namespace UnityEngine
             else obj.m_bDestroyed = true;
         }
 
-        // Ends every object of the scene (those not kept by DontDestroyOnLoad)
+        // Ends every object of the scene
         internal static void UnloadScene()
         {
             foreach (GameObject o in GameObject.s_lAll.ToArray())
-                if (o && o.transform.parent == null && !o.m_bDontDestroy) DestroyNow(o);
+                if (o && o.transform.parent == null) DestroyNow(o);
             GameObject.s_lAll.RemoveAll(o => o.m_bDestroyed);
             s_lCoroutines.RemoveAll(co => !co.m_Owner);
             s_lDestroyQueue.Clear();
@@ -204,14 +201,6 @@ namespace UnityEngine
 
         // Marks a hierarchy as a prefab asset: kept out of the scene, woken only in its clones
         public static GameObject MakePrefab(GameObject o) { o.m_bPrefab = true; return o; }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -242,7 +231,6 @@ namespace UnityEngine
     {
         public static string dataPath { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets");
         public static string streamingAssetsPath => System.IO.Path.Combine(dataPath, "StreamingAssets");
-        public static string persistentDataPath => System.IO.Path.Combine(dataPath, "..");
         public static bool isPlaying => true;
         public static event Action<string, string, LogType> logMessageReceived;
         public static void Quit() { Player.QuitRequested = true; }
@@ -254,7 +242,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
         public static void LogException(Exception ex) => Write(ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace, LogType.Exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -265,14 +252,5 @@ namespace UnityEngine
             Console.Out.WriteLine((type == LogType.Log ? "" : type + ": ") + sz);
             Application.Log(sz, "", type);
         }
-    }
-}
-
-namespace UnityEngine
-{
-    public static partial class Player
-    {
-        // Whether the pointer is over a UI object, as the event system would say
-        public static bool PointerOverUI { get; set; }
     }
 }

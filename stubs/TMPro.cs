@@ -4,7 +4,6 @@ using UnityEngine;
 namespace TMPro
 {
     public enum TextAlignmentOptions { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight, Midline }
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2 }
 
     public class TMP_Text : UnityEngine.UI.MaskableGraphic
     {
@@ -13,9 +12,7 @@ namespace TMPro
         private string m_szText = "";
         public float fontSize = 1f;
         public TextAlignmentOptions alignment;
-        public FontStyles fontStyle;
         public bool enableAutoSizing;
-        public bool enableWordWrapping = true;
 
         public string text { get => m_szText; set => m_szText = value ?? ""; }
         public void SetText(string szText) => text = szText;
@@ -34,10 +31,6 @@ namespace TMPro
                 return new Bounds(Vector3.zero, size);
             }
         }
-        public float preferredWidth => textBounds.size.x;
-        public float preferredHeight => textBounds.size.y;
-        public Vector2 GetPreferredValues() => new Vector2(preferredWidth, preferredHeight);
-        public Vector2 GetPreferredValues(string szText) { string s = m_szText; m_szText = szText; Vector2 v = GetPreferredValues(); m_szText = s; return v; }
 
         private static string StripTags(string s) => System.Text.RegularExpressions.Regex.Replace(s, "<[^>]*>", "");
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => m_v3LocalPosition; set => m_v3LocalPosition = value; }
         public Quaternion localRotation { get => m_qLocalRotation; set => m_qLocalRotation = value; }
         public Vector3 localScale { get => m_v3LocalScale; set => m_v3LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_qLocalRotation.eulerAngles; set => m_qLocalRotation = Quaternion.Euler(value); }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -45,8 +44,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, v = rotation.inverse * (p - position);
             return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
         }
-        public void Translate(Vector3 v) => position += rotation * v;
-        public void Rotate(Vector3 e) => m_qLocalRotation = m_qLocalRotation * Quaternion.Euler(e);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -68,14 +65,12 @@ namespace UnityEngine
             if (bWasActive != gameObject.activeInHierarchy) Player.ActiveChanged(gameObject, !bWasActive);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetSiblingIndex(int i)
         {
             if (m_Parent == null) return;
             m_Parent.m_lChildren.Remove(this);
             m_Parent.m_lChildren.Insert(Mathf.Clamp(i, 0, m_Parent.m_lChildren.Count), this);
         }
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_lChildren.IndexOf(this);
         public Transform Find(string szPath)
         {
             Transform t = this;
@@ -133,11 +128,6 @@ namespace UnityEngine
             corners[1] = new Vector3(r.xMin, r.yMax);
             corners[2] = new Vector3(r.xMax, r.yMax);
             corners[3] = new Vector3(r.xMax, r.yMin);
-        }
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; ++i) corners[i] = TransformPoint(corners[i]);
         }
 
         internal new void CopyFrom(Transform src)

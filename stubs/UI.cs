@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> m_lListeners = new List<Delegate>();
-        public void RemoveAllListeners() => m_lListeners.Clear();
-        public int GetListenerCount() => m_lListeners.Count;
         // A copy whose listeners on objects of a cloned hierarchy point at the clones
         internal UnityEventBase Clone(Func<object, object> map)
         {
@@ -29,14 +27,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_lListeners.Add(call);
-        public void RemoveListener(UnityAction call) => m_lListeners.Remove(call);
         public void Invoke() { foreach (UnityAction a in m_lListeners.ToArray()) a(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_lListeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_lListeners.Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_lListeners.ToArray()) a(arg0); }
     }
 }
@@ -47,19 +43,14 @@ namespace UnityEngine.EventSystems
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
-    public class BaseEventData
-    {
-        public GameObject selectedObject;
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
@@ -67,22 +58,12 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public bool dragging;
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
         public GameObject pointerEnter;
         public GameObject pointerPress;
-        public GameObject pointerDrag;
     }
 
     public class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject o) { currentSelectedGameObject = o; }
-        public bool IsPointerOverGameObject() => Player.PointerOverUI;
-    }
 }
 
 namespace UnityEngine
@@ -93,7 +74,6 @@ namespace UnityEngine
         private float m_fAlpha = 1f;
         public void SetAlpha(float f) { m_fAlpha = f; }
         public float GetAlpha() => m_fAlpha;
-        public bool cull;
         public Mesh mesh { get; private set; }
         public Material material { get; private set; }
         public void SetMesh(Mesh m) { mesh = m; }
@@ -105,16 +85,6 @@ namespace UnityEngine
         public bool overrideSorting;
         public int sortingOrder;
         public float scaleFactor = 1f;
-        public string sortingLayerName = "Default";
-        public RenderMode renderMode;
-        public Camera worldCamera;
-    }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
@@ -143,7 +113,6 @@ namespace UnityEngine.UI
             m_bFading = true;
             if (duration <= 0f) { canvasRenderer.SetAlpha(alpha); m_bFading = false; }
         }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
 
         protected virtual void Update()
         {
@@ -165,8 +134,6 @@ namespace UnityEngine.UI
         public bool preserveAspect;
     }
 
-    public class RawImage : MaskableGraphic { public Texture texture; }
-
     public class Text : MaskableGraphic
     {
         public string text = "";
@@ -178,7 +145,6 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public bool IsInteractable() => interactable && isActiveAndEnabled;
-        public virtual void Select() { EventSystem.current?.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -191,16 +157,10 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        public bool allowSwitchOff;
-    }
-
     public class Toggle : Selectable, IPointerClickHandler
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
-        public ToggleGroup group;
         public Graphic graphic;
         private bool m_bIsOn;
         public bool isOn
@@ -213,7 +173,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-        public void SetIsOnWithoutNotify(bool value) { m_bIsOn = value; }
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) isOn = !isOn;
@@ -225,20 +184,18 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue = 0f, maxValue = 1f;
-        public bool wholeNumbers;
         private float m_fValue;
         public float value
         {
             get => m_fValue;
             set
             {
-                float f = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float f = Mathf.Clamp(value, minValue, maxValue);
                 if (f == m_fValue) return;
                 m_fValue = f;
                 onValueChanged.Invoke(f);
             }
         }
-        public void SetValueWithoutNotify(float f) { m_fValue = Mathf.Clamp(f, minValue, maxValue); }
     }
 
     public class Scrollbar : Selectable
@@ -246,7 +203,6 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
         public float size = 0.2f;
-        public int numberOfSteps;
         private float m_fValue;
         public float value
         {
@@ -266,9 +222,4 @@ namespace UnityEngine.UI
         public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
         public bool ignoreLayout;
     }
-
-    public class LayoutGroup : UIBehaviour { }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }

@@ -175,7 +175,6 @@ public static partial class GameScene
         Camera sCamera = SceneKit.Make<Camera>("CombatCamera", tTray);
         sCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
         sCamera.orthographic = true;
-        sCamera.cullingMask = 1 << nCombat;
         sCamera.gameObject.AddComponent<CombatCamera>();
         sTray.m_oCombatCamera = sCamera.gameObject;
 
@@ -266,7 +265,6 @@ public static partial class GameScene
         sCamera.transform.position = new Vector3(0f, 0f, -10f);
         sCamera.orthographic = true;
         sCamera.orthographicSize = 6f;
-        sCamera.cullingMask = ~(1 << LayerMask.NameToLayer("Combat"));
         sCamera.gameObject.AddComponent<CameraController>();
         sCamera.gameObject.AddComponent<CameraScaler>();
     }
