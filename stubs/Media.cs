@@ -9,9 +9,8 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; internal set; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency };
         // Length from a placeholder WAV's header (byte rate and data size)
-        internal static AudioClip FromWav(string szPath)
+        public static AudioClip FromWav(string szPath)
         {
             byte[] a = File.ReadAllBytes(szPath);
             float fLength = 0f;

@@ -178,19 +178,42 @@ public class JobTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // 15: the Lua victory ends the game on the end screen with its figures; its button goes back to the menu
+    // 15: the scientist researches the beacon, which wins: the end screen shows the game's figures and goes back to the
+    // menu; a colony with no colonist left is lost
     [Fact]
     public void VictoryShowsEndScreen()
     {
-        StartGame();
-        new ModuleGame(null).Victory();
+        GameManager g = StartPlaying();
+        int nColonists = g.GetCardManager().GetColonistCardCount();
+        Player.Do("drag \"Card (Scientist)\" \"Card (Beacon)\"");
+        int nTurns = 0;
+        while (Scene() == "Game" && nTurns < 8)
+        {
+            EndTurn(g);
+            nTurns++;
+        }
         Assert.True(FramesUntil(() => Scene() == "EndGame"));
         Player.Frames(2);
-        string szShow = Player.Do("show");
-        Assert.Contains("Title: \"Victory\"", szShow);
-        Assert.Contains("Turns: ", szShow);
+        Assert.Contains("Title: \"Victory\"", Player.Do("show"));
+        // The turn the game ends in is not counted: it ends before the next turn begins
+        string szScore = Player.Resolve("Score").GetComponent<TMPro.TextMeshProUGUI>().text + "\n";
+        Assert.Contains("Turns: " + (nTurns - 1) + "\n", szScore);
+        Assert.Contains("Technologies\u00A0Researched: 1\n", szScore);
+        Assert.Contains("Colonists\u00A0Saved: " + nColonists + "\n", szScore);
         Player.Do("click MainMenuButton");
         Assert.True(FramesUntil(() => Scene() == "Menu"));
+
+        g = StartPlaying();
+        CardManager sCards = g.GetCardManager();
+        foreach (int nID in Enumerable.Range(0, nColonists).Select(i => sCards.GetCardInstanceID(sCards.GetColonistCard(i))).ToList())
+        {
+            new ModuleGame(null).KillCard(nID, "Damage");
+        }
+        Assert.True(FramesUntil(() => sCards.GetColonistCardCount() == 0));
+        EndTurn(g);
+        Assert.True(FramesUntil(() => Scene() == "EndGame"));
+        Player.Frames(2);
+        Assert.Contains("Title: \"Defeat\"", Player.Do("show"));
         Assert.Empty(m_Errors);
     }
 
@@ -233,16 +256,20 @@ public class JobTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // 18: the music cross-fades from a track to a texture; a button plays its click on the UI mixer group
+    // 18: the music cross-fades from a track to a texture on the Music mixer group; a button plays its click on the UI group
     [Fact]
     public void MusicAndSounds()
     {
         GameManager g = StartGame();
         AudioSource[] aMusic = g.m_sMusicManager.GetComponents<AudioSource>();
+        Assert.Equal(2, aMusic.Length);
+        Assert.All(aMusic, s => Assert.Equal("Music", s.outputAudioMixerGroup.name));
         Assert.Contains(aMusic, s => s.isPlaying && s.clip.name.StartsWith("Music_Track"));
-        Player.Frames(3600);
-        Assert.Contains(aMusic, s => s.isPlaying && s.clip.name.StartsWith("Music_Texture"));
-        Assert.Single(aMusic, s => s.isPlaying);
+        Assert.True(FramesUntil(() => aMusic.Any(s => s.isPlaying && s.clip.name.StartsWith("Music_Texture"))));
+        Player.Frames(60);
+        AudioSource sTexture = aMusic.Single(s => s.clip.name.StartsWith("Music_Texture"));
+        AudioSource sTrack = aMusic.Single(s => s != sTexture);
+        Assert.True(sTrack.isPlaying && sTrack.volume < 1f && sTexture.volume > 0f);
 
         Player.Do("click BuildButton");
         AudioSource sUI = g.m_sSoundManager.GetComponents<AudioSource>().Single(s => s.outputAudioMixerGroup.name == "UI");

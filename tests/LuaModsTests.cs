@@ -160,7 +160,7 @@ public class LuaModsTests
     static CardData MakeCard(LuaEventManager events, string szName, int nInstanceID, ModuleProbe probe, string szLua)
     {
         CardData cardData = Blank<CardData>(new Dictionary<string, object> {
-            { "m_szPrototypeName", szName }, { "m_bComplete", true }, { "m_bPowerEnabled", true }, { "m_bVisible", true },
+            { "m_szPrototypeName", szName }, { "m_bComplete", true }, { "m_bInPlay", true }, { "m_bPowerEnabled", true }, { "m_bVisible", true },
             { "m_LuaEventManager", events }, { "m_TraitDataList", new List<TraitData>() }, { "m_TraitLuaList", new List<TraitLua>() } });
         probe.m_CardData = cardData;
         CardLua cardLua = Blank<CardLua>(new Dictionary<string, object> { { "m_LuaScript", ProbeScript(szLua, probe) } });

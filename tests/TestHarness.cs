@@ -68,7 +68,7 @@ public abstract class SceneTest : IDisposable
         return sGameManager;
     }
 
-    // End Turn until the next main phase, answering what the turn waits on on the way
+    // End Turn until the next main phase or the end of the game, answering what the turn waits on on the way
     protected static void EndTurn(GameManager sGameManager)
     {
         int nTurns = ScoreManager.GetTurns();
@@ -77,15 +77,19 @@ public abstract class SceneTest : IDisposable
         FramesUntil(() =>
         {
             Answer();
-            return ScoreManager.GetTurns() > nTurns && sGameManager.GetMainPhaseActive();
+            return !sGameManager || (ScoreManager.GetTurns() > nTurns && sGameManager.GetMainPhaseActive());
         }, 1200);
-        FramesUntil(() => UIManager.GetInstance().m_sEndTurnButton.interactable);
+        FramesUntil(() => !sGameManager || UIManager.GetInstance().m_sEndTurnButton.interactable);
     }
 
     // A choice gets its first option, a tutorial or a message is closed
     private static void Answer()
     {
         UIManager sUI = UIManager.GetInstance();
+        if (!sUI)
+        {
+            return;
+        }
         string szButton = sUI.m_ChoicePanel.IsShowing() ? "Option0"
             : sUI.m_TutorialManager.GetTutorialShowing() ? "CloseTutorialButton"
             : sUI.m_InfoPanel.GetIsReady() ? "CloseInfoButton" : null;

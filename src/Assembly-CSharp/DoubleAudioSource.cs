@@ -15,10 +15,12 @@ public class DoubleAudioSource : MonoBehaviour
     private bool m_bFading;
     private bool m_bStarted;
 
+    // The two sources already on the object, as the inspector sets them up, or two new ones
     void Awake()
     {
-        m_sSource0 = gameObject.AddComponent<AudioSource>();
-        m_sSource1 = gameObject.AddComponent<AudioSource>();
+        AudioSource[] aSources = GetComponents<AudioSource>();
+        m_sSource0 = aSources.Length > 0 ? aSources[0] : gameObject.AddComponent<AudioSource>();
+        m_sSource1 = aSources.Length > 1 ? aSources[1] : gameObject.AddComponent<AudioSource>();
         m_sCurrentSource = m_sSource0;
     }
 

@@ -68,8 +68,15 @@ public class LuaEventManager
             LuaEvent luaEvent = m_ProcessingEvents[0];
             m_ProcessingEvents.RemoveAt(0);
 
-            // Inactive cards keep their active only events for a later turn
-            if (luaEvent.m_bActiveOnly && !luaEvent.m_CardData.GetIsFunctional())
+            // Destroyed cards lose their events; cards not in play, and inactive cards their active only
+            // events, keep them for a later turn
+            Card sCard = luaEvent.m_CardData.GetCard();
+            if (!sCard)
+            {
+                continue;
+            }
+
+            if (!luaEvent.m_CardData.GetIsInPlay() || (luaEvent.m_bActiveOnly && !luaEvent.m_CardData.GetIsFunctional()))
             {
                 m_PendingEvents.Add(luaEvent);
                 continue;
@@ -78,7 +85,6 @@ public class LuaEventManager
             m_CurrentEvent = luaEvent;
             m_bRepeatCurrent = false;
 
-            Card sCard = luaEvent.m_CardData.GetCard();
             if (luaEvent.m_TraitData != null)
             {
                 sCard.CallTraitUserEvent(luaEvent.m_szName, luaEvent.m_TraitData);

@@ -56,6 +56,10 @@ public class LuaScript
         {
             LogError(e.DecoratedMessage);
         }
+        catch (System.Exception e)
+        {
+            LogError(e.GetType().Name + ": " + e.Message);
+        }
     }
 
     private void LogError(string szMessage)

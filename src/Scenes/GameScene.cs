@@ -21,7 +21,7 @@ public static partial class GameScene
         sGameManager.m_oSpeechBubble = BuildSpeechBubble();
         sGameManager.m_sTable = BuildTable();
         sGameManager.m_sCombatTray = BuildCombatTray();
-        sGameManager.m_sMusicManager = BuildMusicManager();
+        sGameManager.m_sMusicManager = BuildMusicManager(mixer);
         sGameManager.m_sSoundManager = BuildSoundManager(mixer);
         BuildMainCamera();
         sGameManager.m_sAttackCountdown = BuildUI(sCanvas, sUIManager, sGameManager, mixer);
@@ -234,13 +234,19 @@ public static partial class GameScene
         return timeline;
     }
 
-    private static MusicManager BuildMusicManager()
+    // The music's two sources, on the Music group, cross-faded by the DoubleAudioSource
+    private static MusicManager BuildMusicManager(AudioMixer mixer)
     {
         GameObject oMusic = SceneKit.Make("MusicManager");
+        AudioMixerGroup musicGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
+        for (int i = 0; i < 2; i++)
+        {
+            oMusic.AddComponent<AudioSource>().outputAudioMixerGroup = musicGroup;
+        }
         oMusic.AddComponent<DoubleAudioSource>();
         MusicManager sMusic = oMusic.AddComponent<MusicManager>();
-        sMusic.m_aMusicList = new[] { SceneKit.Clip("Music_Track1", 120f), SceneKit.Clip("Music_Track2", 120f) };
-        sMusic.m_aMusicTextures = new[] { SceneKit.Clip("Music_Texture1", 60f), SceneKit.Clip("Music_Texture2", 60f) };
+        sMusic.m_aMusicList = new[] { SceneKit.Clip("Music_Track1"), SceneKit.Clip("Music_Track2") };
+        sMusic.m_aMusicTextures = new[] { SceneKit.Clip("Music_Texture1"), SceneKit.Clip("Music_Texture2") };
         return sMusic;
     }
 

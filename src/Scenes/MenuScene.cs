@@ -21,7 +21,7 @@ public static class MenuScene
         AudioMixerGroup soundGroup = new AudioMixerGroup { name = "Sound", audioMixer = mixer };
 
         AudioSource sMusic = SceneKit.Make<AudioSource>("MenuMusic");
-        sMusic.clip = SceneKit.Clip("Music_Menu", 60f);
+        sMusic.clip = SceneKit.Clip("Music_Menu");
         sMusic.loop = true;
         sMusic.outputAudioMixerGroup = musicGroup;
         sMusic.gameObject.AddComponent<MainMenuMusic>();
@@ -30,8 +30,8 @@ public static class MenuScene
         sSounds.playOnAwake = false;
         sSounds.outputAudioMixerGroup = soundGroup;
         MenuSoundManager sSoundManager = sSounds.gameObject.AddComponent<MenuSoundManager>();
-        sSoundManager.m_ButtonHover = SceneKit.Clip("ButtonHover", 0.2f);
-        sSoundManager.m_ButtonClick = SceneKit.Clip("ButtonClick1", 0.2f);
+        sSoundManager.m_ButtonHover = SceneKit.Clip("ButtonHover");
+        sSoundManager.m_ButtonClick = SceneKit.Clip("ButtonClick1");
 
         MainMenuManager sManager = SceneKit.Make<MainMenuManager>("MainMenuManager");
 

@@ -1,3 +1,4 @@
+using System.IO;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -101,8 +102,9 @@ public static class SceneKit
         return sprite;
     }
 
-    public static AudioClip Clip(string szName, float fLength = 1f)
+    // A sound asset: its placeholder file in LocalAssets
+    public static AudioClip Clip(string szName)
     {
-        return AudioClip.Create(szName, (int)(fLength * 8000), 1, 8000, false);
+        return AudioClip.FromWav(Path.Combine(Application.dataPath, "LocalAssets", szName + ".wav"));
     }
 }

@@ -16,3 +16,9 @@ function DropSupplies()
     Game.SpawnCard("SupplyDrop")
     Card.RepeatEvent("DropSupplies")
 end
+
+function EndTurn()
+    if Game.GetColonistCount() == 0 then
+        Game.GameOver()
+    end
+end
