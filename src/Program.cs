@@ -20,9 +20,13 @@ public static class Program
         for (int i = 0; i + 1 < args.Length; ++i)
         {
             if (args[i] == "--data")
+            {
                 Application.dataPath = Path.GetFullPath(args[++i]);
+            }
             else if (args[i] == "--scene")
+            {
                 szScene = args[++i];
+            }
         }
 
         RegisterScenes();

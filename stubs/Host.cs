@@ -162,9 +162,9 @@ namespace UnityEngine
         private static void Click(GameObject o, int nButton)
         {
             Hover(o);
-            PointerEventData data = new PointerEventData { button = (PointerEventData.InputButton)nButton, position = Input.mousePosition, pressPosition = Input.mousePosition };
+            PointerEventData data = new PointerEventData { button = (PointerEventData.InputButton)nButton, position = Input.mousePosition };
             Input.SetMouseButton(nButton, true);
-            data.pointerPress = Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
+            Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
             if (nButton == 0) SendMouse(o, "OnMouseDown");
             Input.SetMouseButton(nButton, false);
             if (nButton == 0) SendMouse(o, "OnMouseUp");
@@ -175,7 +175,7 @@ namespace UnityEngine
         {
             MoveTo(ScreenPos(o));
             if (s_oHovered == o) return;
-            PointerEventData data = new PointerEventData { position = Input.mousePosition, pointerEnter = o };
+            PointerEventData data = new PointerEventData { position = Input.mousePosition };
             if (s_oHovered)
             {
                 Execute<IPointerExitHandler>(s_oHovered, h => h.OnPointerExit(data));
@@ -189,12 +189,18 @@ namespace UnityEngine
         // A left drag of the object onto a target object or onto x,y in world units, over a few frames
         private static void Drag(GameObject o, string szTarget)
         {
+            // A target that matches nothing refuses the drag before anything moves
+            string[] xy = szTarget.Split(',');
+            Vector3 v3At = Vector3.zero;
+            GameObject oTarget = null;
+            if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) v3At = new Vector3(x, y, 0);
+            else oTarget = Resolve(szTarget);
             PointerEventData data = new PointerEventData { button = PointerEventData.InputButton.Left };
-            GameObject oDrag = o, oTarget = null;
+            GameObject oDrag = o;
             Frame(() =>
             {
                 Hover(o);
-                data.position = data.pressPosition = Input.mousePosition;
+                data.position = Input.mousePosition;
                 Input.SetMouseButton(0, true);
                 Execute<IPointerDownHandler>(o, h => h.OnPointerDown(data));
             });
@@ -205,14 +211,7 @@ namespace UnityEngine
             });
             Frame(() =>
             {
-                string[] xy = szTarget.Split(',');
-                if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
-                    MoveTo(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0)));
-                else
-                {
-                    oTarget = Resolve(szTarget);
-                    MoveTo(ScreenPos(oTarget));
-                }
+                MoveTo(oTarget is null ? Camera.main.WorldToScreenPoint(v3At) : ScreenPos(oTarget));
                 data.position = Input.mousePosition;
                 Execute<IDragHandler>(oDrag, h => h.OnDrag(data));
             });

@@ -63,8 +63,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public float normalizedTime;
-        public bool IsName(string szName) => szName == m_szName;
-        internal string m_szName;
     }
 
     // Animator: Play resets the state's normalized time, which advances with time (one second a cycle)
@@ -72,11 +70,10 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        private string m_szState = "";
         private float m_fNormalizedTime;
 
-        public void Play(string szState, int layer = -1, float normalizedTime = 0f) { m_szState = szState; m_fNormalizedTime = normalizedTime; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = m_fNormalizedTime, m_szName = m_szState };
+        public void Play(string szState, int layer = -1, float normalizedTime = 0f) { m_fNormalizedTime = normalizedTime; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { normalizedTime = m_fNormalizedTime };
         private void Update() { m_fNormalizedTime += Time.deltaTime * speed; }
     }
 

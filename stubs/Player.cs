@@ -113,7 +113,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.time < co.m_fWaitUntil;
                 case Coroutine c: return !c.m_bDone;
-                case AsyncOperation a: return !a.isDone;
                 default: return false;
             }
         }
@@ -203,20 +202,12 @@ namespace UnityEngine
         public static GameObject MakePrefab(GameObject o) { o.m_bPrefab = true; return o; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-        public float progress => isDone ? 1f : 0f;
-    }
-
     public static class Time
     {
-        public static float timeScale = 1f;
-        public static float deltaTime => Player.FrameStep * timeScale;
+        public static float deltaTime => Player.FrameStep;
         public static float unscaledDeltaTime => Player.FrameStep;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         internal static void Advance() { ++frameCount; time += deltaTime; unscaledTime += unscaledDeltaTime; }
     }

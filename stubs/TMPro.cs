@@ -12,11 +12,8 @@ namespace TMPro
         private string m_szText = "";
         public float fontSize = 1f;
         public TextAlignmentOptions alignment;
-        public bool enableAutoSizing;
 
         public string text { get => m_szText; set => m_szText = value ?? ""; }
-        public void SetText(string szText) => text = szText;
-        public void SetText(string szFormat, float arg0) => text = szFormat.Replace("{0}", arg0.ToString());
         public void ForceMeshUpdate(bool ignoreActiveState = false, bool forceTextReparsing = false) { }
 
         // Sized from the text: the longest line's characters by the line count, at the font size
@@ -40,6 +37,5 @@ namespace TMPro
     public class TextMeshPro : TMP_Text
     {
         public int sortingOrder;
-        public Renderer renderer => GetComponent<Renderer>();
     }
 }

@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public int childCount => m_lChildren.Count;
-        public Transform GetChild(int i) => m_lChildren[i];
         public IEnumerator GetEnumerator() => new List<Transform>(m_lChildren).GetEnumerator();
 
         public Vector3 position
@@ -32,7 +30,6 @@ namespace UnityEngine
             get => m_Parent == null ? m_qLocalRotation : m_Parent.rotation * m_qLocalRotation;
             set => m_qLocalRotation = m_Parent == null ? value : m_Parent.rotation.inverse * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent == null ? m_v3LocalScale : Vector3.Scale(m_Parent.lossyScale, m_v3LocalScale);
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;

@@ -58,9 +58,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public bool dragging;
         public Vector2 position;
-        public Vector2 pressPosition;
-        public GameObject pointerEnter;
-        public GameObject pointerPress;
     }
 
     public class UIBehaviour : MonoBehaviour { }
@@ -82,7 +79,6 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public bool overrideSorting;
         public int sortingOrder;
         public float scaleFactor = 1f;
     }
@@ -130,8 +126,6 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
     public class Text : MaskableGraphic
@@ -217,9 +211,5 @@ namespace UnityEngine.UI
         }
     }
 
-    public class LayoutElement : UIBehaviour
-    {
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
-        public bool ignoreLayout;
-    }
+    public class LayoutElement : UIBehaviour { }
 }

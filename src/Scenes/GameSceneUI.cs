@@ -21,7 +21,7 @@ public static partial class GameScene
         AttackCoundown sCountdown = BuildAttackCountdown(tCanvas);
         sUIManager.m_sBuildMenu = BuildBuildMenu(tCanvas);
 
-        sUIManager.m_sEndTurnButton = GameButton("EndTurnButton", tCanvas, "End Turn", sGameManager.EndTurnPressed);
+        sUIManager.m_sEndTurnButton = GameButton("EndTurnButton", tCanvas, "End Turn", () => sGameManager.SetEndTurnPending(true));
         sUIManager.m_sEndTurnButton.gameObject.AddComponent<UIHider>().m_v2HiddenOffset = new Vector2(300f, 0f);
         ((RectTransform)sUIManager.m_sEndTurnButton.transform).anchoredPosition = new Vector2(850f, -450f);
 
@@ -58,14 +58,6 @@ public static partial class GameScene
         Image sImage = SceneKit.Image(szName, parent, szSprite);
         sImage.gameObject.AddComponent<TooltipTrigger2D>();
         return sImage;
-    }
-
-    // A popup: the PopupPanel on the holder, the panel it shows and hides as its child
-    private static PopupPanel Popup(string szName, Transform parent, string szPanelName = "Panel")
-    {
-        PopupPanel sPopup = SceneKit.Make<PopupPanel>(szName, parent);
-        sPopup.m_Panel = SceneKit.Image(szPanelName, sPopup.transform, "Panel_Popup").gameObject;
-        return sPopup;
     }
 
     private static GameObject BuildFloatTextPrefab()
@@ -211,7 +203,7 @@ public static partial class GameScene
 
     private static InfoPanel BuildInfoPanel(Transform tCanvas, UIManager sUIManager)
     {
-        PopupPanel sPopup = Popup("InfoPanel", tCanvas);
+        PopupPanel sPopup = SceneKit.Popup("InfoPanel", tCanvas);
         InfoPanel sInfoPanel = sPopup.gameObject.AddComponent<InfoPanel>();
         Transform tPanel = sPopup.m_Panel.transform;
         sInfoPanel.m_CardImage = BuildCardImage(tPanel);
@@ -267,7 +259,7 @@ public static partial class GameScene
     // The choice panel's options call back the card's Lua with their index
     private static ChoicePanel BuildChoicePanel(Transform tCanvas)
     {
-        PopupPanel sPopup = Popup("ChoicePanel", tCanvas);
+        PopupPanel sPopup = SceneKit.Popup("ChoicePanel", tCanvas);
         ChoicePanel sChoice = sPopup.gameObject.AddComponent<ChoicePanel>();
         Transform tPanel = sPopup.m_Panel.transform;
         sChoice.m_CardImage = BuildCardImage(tPanel);
@@ -297,7 +289,7 @@ public static partial class GameScene
         sTutorial.m_aScreens = new PopupPanel[5];
         for (int i = 0; i < sTutorial.m_aScreens.Length; i++)
         {
-            PopupPanel sScreen = Popup("TutorialScreen" + i, sTutorial.transform, "Tutorial" + i);
+            PopupPanel sScreen = SceneKit.Popup("TutorialScreen" + i, sTutorial.transform, "Tutorial" + i);
             sScreen.m_Panel.GetComponent<Image>().sprite = SceneKit.Sprite("Tutorial_" + i);
             GameButton("CloseTutorialButton", sScreen.m_Panel.transform, "OK", sUIManager.Tutorial_Hide);
             sTutorial.m_aScreens[i] = sScreen;
@@ -310,7 +302,7 @@ public static partial class GameScene
         InGameMenu sMenu = SceneKit.Make<InGameMenu>("InGameMenu", tCanvas);
         sMenu.m_sFadeBackground = BuildFadeBackground("MenuFadeBackground", sMenu.transform);
 
-        PopupPanel sPause = Popup("PauseMenu", sMenu.transform);
+        PopupPanel sPause = SceneKit.Popup("PauseMenu", sMenu.transform);
         sMenu.m_sPauseMenu = sPause.gameObject.AddComponent<PauseMenu>();
         Transform tPause = sPause.m_Panel.transform;
         GameButton("ResumeButton", tPause, "Resume", sUIManager.HidePauseMenu);
@@ -318,28 +310,16 @@ public static partial class GameScene
         GameButton("DatabaseButton", tPause, "Database", sMenu.ShowDatabaseMenu);
         GameButton("QuitToMenuButton", tPause, "Quit to Menu", sUIManager.QuitButtonPressed);
 
-        PopupPanel sSettings = Popup("SettingsMenu", sMenu.transform);
+        PopupPanel sSettings = SceneKit.Popup("SettingsMenu", sMenu.transform);
         sMenu.m_sSettingsMenu = sSettings.gameObject.AddComponent<SettingsMenu>();
-        MakeVolumeSlider("MusicSlider", sSettings.m_Panel.transform, mixer, "MusicVolume");
-        MakeVolumeSlider("SoundSlider", sSettings.m_Panel.transform, mixer, "SoundVolume");
+        SceneKit.VolumeSlider("MusicSlider", sSettings.m_Panel.transform, mixer, "MusicVolume");
+        SceneKit.VolumeSlider("SoundSlider", sSettings.m_Panel.transform, mixer, "SoundVolume");
         GameButton("CloseSettingsButton", sSettings.m_Panel.transform, "Close", sMenu.HideSettingsMenu);
 
-        PopupPanel sDatabase = Popup("DatabaseMenu", sMenu.transform);
+        PopupPanel sDatabase = SceneKit.Popup("DatabaseMenu", sMenu.transform);
         sMenu.m_sDatabaseMenu = sDatabase.gameObject.AddComponent<DatabaseMenu>();
         SceneKit.Text("Title", sDatabase.m_Panel.transform, "Database");
         GameButton("CloseDatabaseButton", sDatabase.m_Panel.transform, "Close", sMenu.HideDatabaseMenu);
         return sMenu;
-    }
-
-    private static void MakeVolumeSlider(string szName, Transform parent, AudioMixer mixer, string szVolumeName)
-    {
-        Slider sSlider = SceneKit.Make<Slider>(szName, parent);
-        sSlider.minValue = -80f;
-        sSlider.maxValue = 0f;
-        VolumeSlider sVolume = sSlider.gameObject.AddComponent<VolumeSlider>();
-        sVolume.m_szVolumeName = szVolumeName;
-        sVolume.m_Slider = sSlider;
-        sVolume.m_Text = SceneKit.Make<UnityEngine.UI.Text>("Value", sSlider.transform);
-        sVolume.m_AudioMixer = mixer;
     }
 }

@@ -80,8 +80,8 @@ public static class MenuScene
 
         // Settings menu
         SettingsMenu sSettings = Popup<SettingsMenu>("SettingsMenu", tForeground, out Transform tSettings);
-        VolumeSlider("MusicSlider", tSettings, mixer, "MusicVolume", 60);
-        VolumeSlider("SoundSlider", tSettings, mixer, "SoundVolume", -20);
+        SceneKit.VolumeSlider("MusicSlider", tSettings, mixer, "MusicVolume", 60);
+        SceneKit.VolumeSlider("SoundSlider", tSettings, mixer, "SoundVolume", -20);
         MenuButton("CloseSettingsButton", tSettings, "Close", sForeground.CloseSettingsMenu, -150);
         sManager.m_sSettingsMenu = sSettings;
 
@@ -118,11 +118,9 @@ public static class MenuScene
     // A popup menu: its PopupPanel shows and hides the panel the menu's contents sit on
     static T Popup<T>(string szName, Transform parent, out Transform tPanel) where T : MonoBehaviour
     {
-        GameObject oMenu = SceneKit.Make(szName, parent);
-        PopupPanel sPopup = oMenu.AddComponent<PopupPanel>();
-        sPopup.m_Panel = SceneKit.Image("Panel", oMenu.transform).gameObject;
+        PopupPanel sPopup = SceneKit.Popup(szName, parent, "Panel", null);
         tPanel = sPopup.m_Panel.transform;
-        return oMenu.AddComponent<T>();
+        return sPopup.gameObject.AddComponent<T>();
     }
 
     static GameObject TogglePrefab()
@@ -151,19 +149,6 @@ public static class MenuScene
         MenuButton("ScrollRightButton", sScroll.transform, ">", sScroll.ScrollRight, 0).transform.localPosition = new Vector3(320, 0, 0);
         sMenu.m_sUIScroll = sScroll;
         return sMenu;
-    }
-
-    static void VolumeSlider(string szName, Transform parent, AudioMixer mixer, string szVolumeName, float fY)
-    {
-        Slider sSlider = SceneKit.Make<Slider>(szName, parent);
-        sSlider.transform.localPosition = new Vector3(0, fY, 0);
-        sSlider.minValue = -80f;
-        sSlider.maxValue = 0f;
-        VolumeSlider sVolume = sSlider.gameObject.AddComponent<VolumeSlider>();
-        sVolume.m_szVolumeName = szVolumeName;
-        sVolume.m_Slider = sSlider;
-        sVolume.m_Text = SceneKit.Make<Text>("Value", sSlider.transform);
-        sVolume.m_AudioMixer = mixer;
     }
 
     static GameObject ModEntryPrefab()

@@ -78,6 +78,28 @@ public static class SceneKit
         return sToggle;
     }
 
+    // A popup: the PopupPanel on the holder, the panel it shows and hides as its child
+    public static PopupPanel Popup(string szName, Transform parent, string szPanelName = "Panel", string szSprite = "Panel_Popup")
+    {
+        PopupPanel sPopup = Make<PopupPanel>(szName, parent);
+        sPopup.m_Panel = Image(szPanelName, sPopup.transform, szSprite).gameObject;
+        return sPopup;
+    }
+
+    // A slider on one of the mixer's exposed volumes
+    public static void VolumeSlider(string szName, Transform parent, AudioMixer mixer, string szVolumeName, float fY = 0f)
+    {
+        Slider sSlider = Make<Slider>(szName, parent);
+        sSlider.transform.localPosition = new Vector3(0, fY, 0);
+        sSlider.minValue = -80f;
+        sSlider.maxValue = 0f;
+        VolumeSlider sVolume = sSlider.gameObject.AddComponent<VolumeSlider>();
+        sVolume.m_szVolumeName = szVolumeName;
+        sVolume.m_Slider = sSlider;
+        sVolume.m_Text = Make<Text>("Value", sSlider.transform);
+        sVolume.m_AudioMixer = mixer;
+    }
+
     public static Canvas Canvas(string szName, Transform parent = null)
     {
         Canvas sCanvas = Make<Canvas>(szName, parent);

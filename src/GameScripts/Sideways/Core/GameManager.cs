@@ -226,12 +226,6 @@ public class GameManager : MonoBehaviour
         m_bEndTurnPending = bPending;
     }
 
-    // Called by the End Turn button
-    public void EndTurnPressed()
-    {
-        m_bEndTurnPending = true;
-    }
-
     public void IncreaseTurnNumber()
     {
         ScoreManager.IncreaseTurns();

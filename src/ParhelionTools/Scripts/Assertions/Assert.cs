@@ -9,14 +9,18 @@ namespace ParhelionTools.Assertions
         {
             bool bValid = obj is Object o ? (bool)o : obj != null;
             if (!bValid)
+            {
                 Debug.LogError(string.Join(" ", message));
+            }
             return bValid;
         }
 
         public static bool True(bool bCondition, params object[] message)
         {
             if (!bCondition)
+            {
                 Debug.LogError(string.Join(" ", message));
+            }
             return bCondition;
         }
     }
