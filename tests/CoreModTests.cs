@@ -1,49 +1,26 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class CoreModTests
+public class CoreModTests : SceneTest
 {
-    static List<string> CaptureErrors(Action action)
-    {
-        List<string> errors = new List<string>();
-        Action<string, string, LogType> handler = (szMessage, szStack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(szMessage); };
-        string szDataPath = Application.dataPath;
-        Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
-        Application.logMessageReceived += handler;
-        try { action(); }
-        finally { Application.logMessageReceived -= handler; Application.dataPath = szDataPath; }
-        return errors;
-    }
-
     static void SetField(object target, string szName, object value)
     {
         typeof(GameManager).GetField(szName, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).SetValue(target, value);
     }
 
-    // Mod.lua and the scenarios' and anomalies' Init name what the menus list
+    // The scenarios' and anomalies' Init name them for the menus
     [Fact]
-    public void CoreModMenuScriptsNameTheModScenarioAndAnomaly()
+    public void CoreModMenuScriptsNameTheScenarioAndAnomaly()
     {
         ScenarioFactory scenarioFactory = new ScenarioFactory();
-        string szModName = null;
-        List<string> errors = CaptureErrors(() =>
-        {
-            ScriptLoader loader = new ScriptLoader();
-            ModManager modManager = new ModManager();
-            modManager.Init(loader);
-            szModName = modManager.LoadModInfo(StaticData.GetDefaultModFolder()).GetDisplayName();
+        scenarioFactory.Init(new ScriptLoader());
+        scenarioFactory.LoadScenarios("Core", false);
+        scenarioFactory.LoadAnomalies("Core", false);
 
-            scenarioFactory.Init(loader);
-            scenarioFactory.LoadScenarios("Core", false);
-            scenarioFactory.LoadAnomalies("Core", false);
-        });
-
-        Assert.Empty(errors);
-        Assert.Equal("Core", szModName);
+        Assert.Empty(m_Errors);
         Assert.Equal(StaticData.GetScenarioID(), scenarioFactory.GetScenarioByIndex(0).GetPrototypeName());
         Assert.Equal("Temperate World", scenarioFactory.GetScenarioByIndex(0).GetDisplayName());
         AnomalyData anomaly = scenarioFactory.GetAnomalyByIndex(0);
@@ -59,59 +36,55 @@ public class CoreModTests
         oGame.SetActive(false);
         GameManager sGame = oGame.AddComponent<GameManager>();
         SetField(null, "m_Instance", sGame);
-        string szCards = null, szTraits = null;
         List<string> missing = new List<string>();
         try
         {
-            List<string> errors = CaptureErrors(() =>
+            string szCards = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Cards");
+            string szTraits = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Traits");
+            Rand.Init(1);
+            SetField(sGame, "m_ScriptLoader", new ScriptLoader());
+            SetField(sGame, "m_DataManager", new DataManager());
+            SetField(sGame, "m_LuaEventManager", new LuaEventManager());
+            SetField(sGame, "m_AssetManager", new AssetManager());
+            SetField(sGame, "m_RandTextManager", new RandTextManager());
+            SetField(sGame, "m_TraitFactory", new TraitFactory());
+            SetField(sGame, "m_CardFactory", new CardFactory(null, null));
+            SetField(sGame, "m_DeckManager", new DeckManager());
+            SetField(sGame, "m_ResourceManager", new ResourceManager());
+            SetField(sGame, "m_AttackManager", new AttackManager());
+            sGame.GetRandTextManager().Init();
+            sGame.GetAttackManager().Init(null);
+            AssetManager assetManager = sGame.GetAssetManager();
+            assetManager.StartLoad();
+            assetManager.Update();
+            assetManager.Update();
+
+            string szGlobal = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Global.lua");
+            new GlobalLua(File.ReadAllText(szGlobal), szGlobal).Init();
+            sGame.GetTraitFactory().LoadTraits("Core");
+            sGame.GetCardFactory().LoadCards("Core");
+            sGame.GetRandTextManager().FinalizeInitialisation();
+
+            foreach (string szFile in Directory.GetFiles(szTraits, "*.lua"))
             {
-                szCards = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Cards");
-                szTraits = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Traits");
-                Rand.Init(1);
-                SetField(sGame, "m_ScriptLoader", new ScriptLoader());
-                SetField(sGame, "m_DataManager", new DataManager());
-                SetField(sGame, "m_LuaEventManager", new LuaEventManager());
-                SetField(sGame, "m_AssetManager", new AssetManager());
-                SetField(sGame, "m_RandTextManager", new RandTextManager());
-                SetField(sGame, "m_TraitFactory", new TraitFactory());
-                SetField(sGame, "m_CardFactory", new CardFactory(null, null));
-                SetField(sGame, "m_DeckManager", new DeckManager());
-                SetField(sGame, "m_ResourceManager", new ResourceManager());
-                SetField(sGame, "m_AttackManager", new AttackManager());
-                sGame.GetRandTextManager().Init();
-                sGame.GetAttackManager().Init(null);
-                AssetManager assetManager = sGame.GetAssetManager();
-                assetManager.StartLoad();
-                assetManager.Update();
-                assetManager.Update();
-
-                string szGlobal = Path.Combine(Application.streamingAssetsPath, "Mods", "Core", "Global.lua");
-                new GlobalLua(File.ReadAllText(szGlobal), szGlobal).Init();
-                sGame.GetTraitFactory().LoadTraits("Core");
-                sGame.GetCardFactory().LoadCards("Core");
-                sGame.GetRandTextManager().FinalizeInitialisation();
-
-                foreach (string szFile in Directory.GetFiles(szTraits, "*.lua"))
+                TraitData traitData; LuaDef luaDef;
+                sGame.GetTraitFactory().GetTraitPrototype(StaticData.FilePathToPrototypeName(szFile), out traitData, out luaDef);
+                assetManager.GetSprite(traitData.GetImageName());
+            }
+            foreach (string szFile in Directory.GetFiles(szCards, "*.lua"))
+            {
+                CardData cardData = sGame.GetCardFactory().GetCardData(StaticData.FilePathToPrototypeName(szFile));
+                if (cardData == null || cardData.GetCardType() == ECardType.None)
                 {
-                    TraitData traitData; LuaDef luaDef;
-                    sGame.GetTraitFactory().GetTraitPrototype(StaticData.FilePathToPrototypeName(szFile), out traitData, out luaDef);
-                    assetManager.GetSprite(traitData.GetImageName());
+                    missing.Add(szFile);
+                    continue;
                 }
-                foreach (string szFile in Directory.GetFiles(szCards, "*.lua"))
-                {
-                    CardData cardData = sGame.GetCardFactory().GetCardData(StaticData.FilePathToPrototypeName(szFile));
-                    if (cardData == null || cardData.GetCardType() == ECardType.None)
-                    {
-                        missing.Add(szFile);
-                        continue;
-                    }
-                    assetManager.GetSprite(cardData.GetImageName());
-                    assetManager.GetSound(cardData.GetAttackSound());
-                    assetManager.GetSound(cardData.GetDestructionSound());
-                }
-            });
+                assetManager.GetSprite(cardData.GetImageName());
+                assetManager.GetSound(cardData.GetAttackSound());
+                assetManager.GetSound(cardData.GetDestructionSound());
+            }
 
-            Assert.Empty(errors);
+            Assert.Empty(m_Errors);
             Assert.Empty(missing);
             for (int i = 0; i < (int)ECardType.Count; i++)
                 Assert.True(sGame.GetCardFactory().GetPrototypeCountByType((ECardType)i) > 0, ((ECardType)i).ToString());

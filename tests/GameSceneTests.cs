@@ -3,20 +3,19 @@ using Xunit;
 
 public class GameSceneTests : SceneTest
 {
-    // The scene built by the start's builder loads the Core mod and, once the scenario's first tutorial is closed,
-    // reaches the main phase; End Turn runs the phases back to the next main phase
+    // 5: the Game scene loads the placeholder art and the Core mod's scripts and text sets, runs the scenario's
+    // StartGame and then the Supply Cache's, which adds 30 materials to the scenario's 40; the loading screen goes
+    // and, the scenario's tutorial closed, the first turn reaches its main phase
     [Fact]
-    public void GameReachesMainPhaseAndEndsTurn()
+    public void GameLoadRunsScenarioThenAnomalyAndStartsFirstTurn()
     {
-        GameManager sGameManager = StartGame();
-        Assert.True(sGameManager.GetMainPhaseActive(), "no main phase");
-        Assert.True(sGameManager.GetCardManager().GetCardsInPlayCount() > 0);
-        Assert.Empty(m_Errors);
-
-        Player.Frames(30);
-        int nTurns = ScoreManager.GetTurns();
-        Player.Do("click EndTurnButton");
-        Assert.True(FramesUntil(() => ScoreManager.GetTurns() > nTurns && sGameManager.GetMainPhaseActive(), 600), "no next main phase");
+        StaticData.AddAnomalyID("SupplyCache");
+        Assert.True(StartGame().GetMainPhaseActive());
+        Assert.False(UIManager.GetInstance().m_oLoadingScreen.activeSelf);
+        string szShow = Player.Do("show");
+        Assert.Contains("MaterialsPanel/StatText: \"70\"", szShow);
+        Assert.Contains("Card (Generator)/Art at (0.00, 0.00, 0.00): sprite Card_Generator", szShow);
+        Assert.Matches("Card \\(Colonist\\)/Name at [^:]*: \"\\w+ \\w+\"", szShow);
         Assert.Empty(m_Errors);
     }
 }

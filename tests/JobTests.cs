@@ -202,16 +202,22 @@ public class JobTests : SceneTest
         CardManager sCards = g.GetCardManager();
         int nCards = sCards.GetCardsInPlayCount();
         Player.Frames(1);
-        Player.Do("key KeypadMinus");
-        Assert.Contains("Generator", File.ReadAllText("DebugSave.sav"));
-        Player.Do("click BuildButton");
-        Player.Frames(5);
-        Player.Do("drag UICardFarm 3,-3");
-        Assert.True(FramesUntil(() => sCards.GetCardsInPlayCount() == nCards + 1));
-        Player.Do("key KeypadPlus");
-        Assert.True(FramesUntil(() => sCards.GetCardsInPlayCount() == nCards));
+        try
+        {
+            Player.Do("key KeypadMinus");
+            Assert.Contains("Generator", File.ReadAllText("DebugSave.sav"));
+            Player.Do("click BuildButton");
+            Player.Frames(5);
+            Player.Do("drag UICardFarm 3,-3");
+            Assert.True(FramesUntil(() => sCards.GetCardsInPlayCount() == nCards + 1));
+            Player.Do("key KeypadPlus");
+            Assert.True(FramesUntil(() => sCards.GetCardsInPlayCount() == nCards));
+        }
+        finally
+        {
+            File.Delete("DebugSave.sav");
+        }
         Assert.Contains("Card (Generator)", Player.Do("show"));
-        File.Delete("DebugSave.sav");
         Assert.Empty(m_Errors);
     }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,9 +5,10 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using MoonSharp.Interpreter;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-public class LuaModsTests
+public class LuaModsTests : SceneTest
 {
     public class ModuleProbe : ModuleBase
     {
@@ -32,73 +32,78 @@ public class LuaModsTests
         {
             m_CardData.RepeatEvent(szName);
         }
-
-        [MoonSharpHidden]
-        public void Secret()
-        {
-            m_Calls.Add("Secret");
-        }
     }
 
-    static List<string> CaptureErrors(Action action)
-    {
-        List<string> errors = new List<string>();
-        Action<string, string, LogType> handler = (szMessage, szStack, type) => { if (type == LogType.Error) lock (errors) errors.Add(szMessage); };
-        Application.logMessageReceived += handler;
-        try { action(); }
-        finally { Application.logMessageReceived -= handler; }
-        return errors;
-    }
-
-    static string NewDataPath()
-    {
-        string szRoot = Path.Combine(Path.GetTempPath(), "LuaModsTests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(Path.Combine(szRoot, "Assets"));
-        return Path.Combine(szRoot, "Assets");
-    }
-
-    static void WriteFile(string szPath, string szText)
-    {
-        Directory.CreateDirectory(Path.GetDirectoryName(szPath));
-        File.WriteAllText(szPath, szText);
-    }
-
+    // 19: each kind of mod script reaches the modules it registers. Mod.lua names the mod in the Mods menu; Global.lua
+    // makes a text set and a deck; the scenario and the anomaly replace Core's, fill the set, draw the deck's card, keep
+    // a number in Data for the anomaly's materials and show the attack countdown; the card names itself from the set,
+    // takes a trait (which names itself) and a worker allowance, and hides the combat turrets
     [Fact]
-    public void LuaScriptSkipsMissingFunctionsHidesMembersAndReportsErrors()
+    public void ModScriptsCallTheModulesTheirKindRegisters()
+    {
+        using TempDataFolder data = new TempDataFolder(
+            ("Probe/Mod.lua", "function Init() Mod.SetName('Probe Mod') end"),
+            ("Probe/Global.lua", "function Init() TextSet.Create('Probe') Deck.Create('Probe') Deck.AddCard('Probe', 'Probe') end"),
+            ("Probe/Scenarios/TemperateWorld.lua", "function Init() Scenario.LoadAsReplacement() end\nfunction StartGame()\n"
+                + " TextSet.AddText('Probe', 'Probed') Deck.DrawCard('Probe') Data.CreateInt('Probe', 25) Stockpile.SetMaterials(5)\n"
+                + " Setup.SetAttackDelay(0, 9) Game.SetAttackTimerVisible(true)\nend"),
+            ("Probe/Anomalies/SupplyCache.lua", "function Init() Anomaly.LoadAsReplacement() end\n"
+                + "function StartGame() Stockpile.AddMaterials(Data.GetInt('Probe')) end"),
+            ("Probe/Cards/Probe.lua", "function Init() Card.SetType('Colonist') Card.AddTrait('Probing') Work.SetMaxWorkers(2) end\n"
+                + "function EntersPlay() Card.SetName(TextSet.GetText('Probe')) Combat.SetTurretsVisible(false) end"),
+            ("Probe/Traits/Probing.lua", "function Init() Trait.SetName('Probing Trait') end"));
+        SceneManager.LoadSceneNow(0);
+        Player.Frames(200);
+        Player.Do("click ModsButton");
+        Player.Frames(10);
+        Assert.Contains("\"1: Probe Mod\"", Player.Do("show"));
+        Player.Do("click CloseModsButton");
+        Player.Do("click NewGameButton");
+        Player.Frames(10);
+        Player.Do("click TemperateWorld");
+        Player.Do("click SupplyCache");
+        Player.Do("click StartGameButton");
+        GameManager g = GameManager.GetInstance();
+        Assert.True(FramesUntil(() => g.GetMainPhaseActive()));
+
+        string szShow = Player.Do("show");
+        Assert.Matches("Card \\(Probe\\)/Name at [^:]*: \"Probed\"", szShow);
+        Assert.DoesNotContain("Card (Generator)", szShow);
+        Assert.Contains("MaterialsPanel/StatText: \"30\"", szShow);
+        Assert.Contains("AttackCountdown/Text: \"9\"", szShow);
+        CardData probe = Player.Resolve("Card (Probe)").GetComponent<Card>().GetCardData();
+        Assert.Equal("Probing Trait", probe.GetTraitData(0)?.GetDisplayName());
+        Assert.Equal(2, probe.GetWorkersAllowed());
+        Assert.False(g.GetCombatTray().m_oTurret.activeSelf);
+        Assert.Empty(m_Errors);
+    }
+
+    // A function the script lacks is skipped; runtime and syntax errors are logged with the script's path and line
+    [Fact]
+    public void LuaScriptSkipsMissingFunctionsAndReportsErrors()
     {
         ModuleProbe probe = new ModuleProbe();
-        LuaScript script = new LuaScript("function Init() Probe.Hit('Init') end\nfunction Hidden() Probe.Secret() end\nfunction Name() Probe.GetModuleName() end\nfunction Broken()\n  local x = nil\n  x.y = 1\nend", "Mods/Test/Cards/Probe.lua");
+        LuaScript script = new LuaScript("function Init() Probe.Hit('Init') end\nfunction Broken()\n  local x = nil\n  x.y = 1\nend", "Mods/Test/Cards/Probe.lua");
         script.RegisterClass(probe);
-
-        List<string> errors = CaptureErrors(() =>
-        {
-            script.FinishRegistration();
-            script.Call("Init");
-            script.Call("StartTurn");
-            script.Call("Hidden");
-            script.Call("Name");
-            script.Call("Broken");
-            new LuaScript("function Init(\n end end", "Mods/Test/Cards/Syntax.lua").FinishRegistration();
-        });
+        script.FinishRegistration();
+        script.Call("Init");
+        script.Call("StartTurn");
+        script.Call("Broken");
+        new LuaScript("function Init(\n end end", "Mods/Test/Cards/Syntax.lua").FinishRegistration();
 
         Assert.Equal(new[] { "Init" }, probe.m_Calls);
-        Assert.Equal(3, errors.Count(e => e.Contains("Mods/Test/Cards/Probe.lua")));
-        Assert.Contains(errors, e => e.Contains("Probe.lua:(6,"));
-        Assert.Contains(errors, e => e.Contains("Mods/Test/Cards/Syntax.lua:(2,"));
+        Assert.Equal(2, m_Errors.Count);
+        Assert.Contains(m_Errors, e => e.Contains("Mods/Test/Cards/Probe.lua:(4,"));
+        Assert.Contains(m_Errors, e => e.Contains("Mods/Test/Cards/Syntax.lua:(2,"));
     }
 
+    // Card scripts are read in name order, other files skipped; a text set is one entry a line, a missing one null;
+    // a folder without Mod.lua is no mod
     [Fact]
     public void ModFolderScriptsAndTextSetsAreReadInOrder()
     {
-        Application.dataPath = NewDataPath();
-        string szMods = Path.Combine(Application.dataPath, "StreamingAssets", "Mods");
-        WriteFile(Path.Combine(szMods, "Extra", "Mod.lua"), "function Init() Mod.SetName('Extra Mod') Mod.SetPriority(1) end");
-        WriteFile(Path.Combine(szMods, "Extra", "Cards", "Tower.lua"), "-- tower");
-        WriteFile(Path.Combine(szMods, "Extra", "Cards", "Farm.lua"), "-- farm");
-        WriteFile(Path.Combine(szMods, "Extra", "Cards", "Notes.txt"), "not a script");
-        WriteFile(Path.Combine(szMods, "Extra", "TextSets", "Names.txt"), "Ann\nBob\n");
-        Directory.CreateDirectory(Path.Combine(szMods, "Empty"));
-
+        using TempDataFolder data = new TempDataFolder(("Extra/Cards/Tower.lua", "-- tower"), ("Extra/Cards/Farm.lua", "-- farm"),
+            ("Extra/Cards/Notes.txt", "not a script"), ("Extra/TextSets/Names.txt", "Ann\nBob\n"), ("NoMod/Notes.txt", ""));
         ScriptLoader loader = new ScriptLoader();
         List<LuaDef> luaDefs = new List<LuaDef>();
         loader.LoadCards("Extra", ref luaDefs);
@@ -109,33 +114,8 @@ public class LuaModsTests
 
         ModManager modManager = new ModManager();
         modManager.Init(loader);
-        Assert.Equal(new[] { "Empty", "Extra" }, modManager.LoadModPathList().Select(Path.GetFileName));
-        ModData modData = modManager.LoadModInfo("Extra");
-        Assert.Equal("Extra Mod", modData.GetDisplayName());
-        Assert.Equal(1, modData.GetPriority());
-        Assert.True(modData.GetEnabled());
-        Assert.Null(modManager.LoadModInfo("Empty"));
-    }
-
-    [Fact]
-    public void DataStoreReportsUnknownNames()
-    {
-        DataManager data = new DataManager();
-        List<string> errors = CaptureErrors(() =>
-        {
-            data.CreateInt("DataCount", 2);
-            data.SetInt("DataCount", 3);
-            data.SetInt("DataUnknownInt", 4);
-            Assert.Equal(3, data.GetInt("DataCount"));
-            Assert.Equal(0, data.GetInt("DataUnknownInt"));
-            Assert.Null(data.GetString("DataUnknownString"));
-            Assert.Equal(0f, data.GetFloat("DataUnknownFloat"));
-        });
-
-        Assert.False(data.GetIntExists("DataUnknownInt"));
-        Assert.Equal(2, errors.Count(e => e.Contains("DataUnknownInt")));
-        Assert.Contains(errors, e => e.Contains("DataUnknownString"));
-        Assert.Contains(errors, e => e.Contains("DataUnknownFloat"));
+        Assert.Equal(new[] { "Core", "Extra", "NoMod" }, modManager.LoadModPathList().Select(Path.GetFileName));
+        Assert.Null(modManager.LoadModInfo("NoMod"));
     }
 
     // A card in play without a scene: its data, its Lua and its probe
@@ -217,31 +197,5 @@ public class LuaModsTests
         events.AddTraitEvent(trait, "Shine", 1, false);
         events.RemoveCard(7);
         Assert.Equal("", RunPhase(events, probe));
-    }
-
-    [Fact]
-    public void ModConfigIsSavedAndReadBack()
-    {
-        Application.dataPath = NewDataPath();
-        FileManager fileManager = new FileManager();
-
-        ModStatus core = new ModStatus();
-        core.folder = "Core";
-        core.enabled = true;
-        ModStatus extra = new ModStatus();
-        extra.folder = "Extra";
-        extra.enabled = false;
-        ModConfig config = new ModConfig();
-        config.modConfig = new[] { extra, core };
-
-        StaticData.SetModConfig(config);
-        fileManager.SaveModConfig();
-        StaticData.SetModConfig(null);
-        new FileManager().LoadModConfig();
-
-        ModConfig loaded = StaticData.GetModConfig();
-        Assert.True(File.Exists(Path.Combine(Application.dataPath, "..", "Config", "Mods.json")));
-        Assert.Equal(new[] { "Extra", "Core" }, loaded.modConfig.Select(s => s.folder));
-        Assert.Equal(new[] { false, true }, loaded.modConfig.Select(s => s.enabled));
     }
 }

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,31 +8,18 @@ using Xunit;
 
 public class MenuSceneTests : SceneTest
 {
-    readonly string m_szDataPath;
-
     // Each test: the shipped data plus an "Extra" mod named by its Mod.lua, in a data folder of its own
+    readonly TempDataFolder m_Data;
+
     public MenuSceneTests()
     {
-        string szRoot = Path.Combine(Path.GetTempPath(), "MenuSceneTests_" + Guid.NewGuid().ToString("N"));
-        m_szDataPath = Path.Combine(szRoot, "Assets");
-        string szShipped = Path.Combine(AppContext.BaseDirectory, "Assets");
-        foreach (string szFile in Directory.GetFiles(szShipped, "*", SearchOption.AllDirectories))
-        {
-            string szTo = Path.Combine(m_szDataPath, Path.GetRelativePath(szShipped, szFile));
-            Directory.CreateDirectory(Path.GetDirectoryName(szTo));
-            File.Copy(szFile, szTo);
-        }
-        string szMods = Path.Combine(m_szDataPath, "StreamingAssets", "Mods");
-        Directory.CreateDirectory(Path.Combine(szMods, "Extra"));
-        File.WriteAllText(Path.Combine(szMods, "Extra", "Mod.lua"), "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n");
-
-        Application.dataPath = m_szDataPath;
+        m_Data = new TempDataFolder(("Extra/Mod.lua", "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n"));
     }
 
     public override void Dispose()
     {
+        m_Data.Dispose();
         base.Dispose();
-        Directory.Delete(Path.GetDirectoryName(m_szDataPath), true);
     }
 
     static void Do(params string[] args)
@@ -80,7 +65,7 @@ public class MenuSceneTests : SceneTest
         Do("click", "Core/EnabledToggle");
         Do("click", "CloseModsButton");
 
-        ModConfig saved = JsonUtility.FromJson<ModConfig>(File.ReadAllText(Path.Combine(m_szDataPath, "..", "Config", "Mods.json")));
+        ModConfig saved = JsonUtility.FromJson<ModConfig>(File.ReadAllText(Path.Combine(m_Data.m_szDataPath, "..", "Config", "Mods.json")));
         Assert.Equal(new[] { "Extra:True", "Core:False" }, saved.modConfig.Select(s => s.folder + ":" + s.enabled));
 
         StaticData.SetModConfig(null);
@@ -113,8 +98,9 @@ public class MenuSceneTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
+    // The settings' sliders set the mixer; the credits open and close; Quit ends the player loop
     [Fact]
-    public void SettingsSlidersSetTheMixer()
+    public void SettingsSetTheMixerCreditsShowAndQuitEnds()
     {
         LoadMenu();
         Do("click", "SettingsButton");
@@ -128,27 +114,17 @@ public class MenuSceneTests : SceneTest
         Assert.Equal(-20f, fMusic);
         Assert.Equal(-35f, fSound);
         Assert.Equal("-20", sMusic.m_Text.text);
-        Assert.Empty(m_Errors);
-    }
+        Do("click", "CloseSettingsButton");
 
-    [Fact]
-    public void EndGameShowsScoreAndReturnsToMenu()
-    {
-        ScoreManager.Reset();
-        ScoreManager.IncreaseTurns();
-        ScoreManager.IncreaseTurns();
-        ScoreManager.IncreaseEnemiesKilled();
-        ScoreManager.SetVictory(true);
-        SceneManager.LoadSceneNow(2);
-        Player.Frames(2);
+        Do("click", "CreditsButton");
+        Player.Frames(10);
+        Assert.Contains("CreditsMenu/Panel/CreditsText", Player.Do("show"));
+        Do("click", "CloseCreditsButton");
+        Player.Frames(10);
+        Assert.DoesNotContain("CreditsText", Player.Do("show"));
 
-        Assert.Equal("Victory", Get<TextMeshProUGUI>("Title").text);
-        string szScore = Get<TextMeshProUGUI>("Score").text;
-        Assert.Contains("Turns: 2", szScore);
-        Assert.Contains("Enemies\u00A0Killed: 1", szScore);
-
-        Do("click", "MainMenuButton");
-        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        Do("click", "QuitButton");
+        Assert.True(Player.QuitRequested);
         Assert.Empty(m_Errors);
     }
 }

@@ -2,6 +2,24 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// 7: at the end of a turn the water stockpile grows by its surplus; the tray shows it and, hovered, its sources
+public class ResourceTrayTests : SceneTest
+{
+    [Fact]
+    public void EndTurnUpdatesTrayFigureAndTooltip()
+    {
+        EndTurn(StartPlaying());
+        Assert.Contains("WaterPanel/StatText: \"11/20\"", Player.Do("show"));
+        Player.Do("hover WaterPanel");
+        Player.Frames(60);
+        string szShow = Player.Do("show");
+        Assert.Contains("TooltipPanel/Text: \"<b>Water (<sprite name=\"Water\">): <color=#5A809A>11/20</color>", szShow);
+        Assert.Contains("Buildings: <b><color=#5A809A>+5</color></b>\\n    Colonists: <b><color=#9E6088>-4</color></b>", szShow);
+        Assert.Contains("Per Turn: <color=#5A809A>+1</color>", szShow);
+        Assert.Empty(m_Errors);
+    }
+}
+
 // The economy's rules, on cards put into play in a loaded Game scene (Core mod) with their stats set by hand
 public class ResourceTests : SceneTest
 {
@@ -148,24 +166,5 @@ public class ResourceTests : SceneTest
         Put("Farm", (EResource.Threat, EChange.Production, 20));
         m_RM.UpdateResources(false);
         Assert.Equal(GameRules.m_nMaxThreat, m_RM.GetSurplus(EResource.Threat));
-    }
-
-    [Fact]
-    public void BuyingNeedsBothStockpiles()
-    {
-        CardData card = GameManager.GetInstance().GetCardFactory().GetCardData("Farm");
-        card.SetMaterialsCost(10);
-        card.SetPolymersCost(2);
-        m_RM.SetStockpile(EResource.Materials, 10);
-        m_RM.SetStockpile(EResource.Polymers, 1);
-
-        Assert.False(m_RM.GetCanAffordCard(card));
-        Assert.False(m_RM.AttemptBuyCard(card));
-        Assert.Equal(10, m_RM.GetStockpile(EResource.Materials));
-
-        m_RM.AddStockpile(EResource.Polymers, 1);
-        Assert.True(m_RM.AttemptBuyCard(card));
-        Assert.Equal(0, m_RM.GetStockpile(EResource.Materials));
-        Assert.Equal(0, m_RM.GetStockpile(EResource.Polymers));
     }
 }

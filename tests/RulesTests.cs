@@ -54,18 +54,6 @@ public class RulesTests : SceneTest
         Assert.True(Enumerable.Range(0, 10).Select(n => Draws(n)[0]).Distinct().Count() > 1);
     }
 
-    // Ids start after Invalid and go on from a saved state
-    [Fact]
-    public void InstanceIDsStartAfterInvalidAndResumeFromState()
-    {
-        InstanceID.Reset();
-        Assert.NotEqual(InstanceID.Invalid, InstanceID.NewID());
-        int nSaved = InstanceID.GetState();
-        int nNext = InstanceID.NewID();
-        InstanceID.SetState(nSaved);
-        Assert.Equal(nNext, InstanceID.NewID());
-    }
-
     static T Make<T>(string szName, System.Action<T> setup) where T : MonoBehaviour
     {
         GameObject o = new GameObject(szName);

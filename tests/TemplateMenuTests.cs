@@ -1,90 +1,58 @@
 using System.Collections;
 using System.IO;
-using System.Reflection;
 using Parhelion;
 using Parhelion.Scripting;
 using Parhelion.Scripting.Menu;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-public class TemplateMenuTests
+public class TemplateMenuTests : SceneTest
 {
-    private static string TempDir()
+    // 20: the Template scene's menu runs the Core mod's menu entry, which launches Core's XML campaign (read into a Lua
+    // table named by its path) and then its Lua campaign (its Main called with the path in Scenario_ScriptInformation)
+    [Fact]
+    public void TemplateSceneRunsCoreMenuEntryAndItsCampaigns()
     {
-        string szDir = Path.Combine(Path.GetTempPath(), "TemplateMenuTests", Path.GetRandomFileName());
-        Directory.CreateDirectory(szDir);
-        return szDir;
+        Script.DoString("Scenario_ScriptInformation = nil _G['Mods/Core/Menu/Campaign.xml'] = nil");
+        StateManager.Instance.MenuState = EMenuState.None;
+        SceneManager.LoadSceneNow(3);
+        Assert.True(FramesUntil(() => StateManager.Instance.MenuState == EMenuState.Count));
+
+        object[] aResults = Script.DoString("local t = _G['Mods/Core/Menu/Campaign.xml'] local s = Scenario_ScriptInformation "
+            + "return t.Name, t.Start.Materials, #t.Colonist, t.Colonist[2], s.Started, s.PartialScenarioPath");
+        Assert.Equal(new object[] { "Core Landing", "20", 2.0, "Soldier", true, "Mods/Core/Menu/Campaign.lua" }, aResults);
+        // The template logs the XML campaign's path as an error
+        Assert.Equal(new[] { "Direcotry: Mods/Core/Menu/Campaign.xml" }, m_Errors);
     }
 
-    private static MenuManager ScenarioMenu()
+    private static string InfoXml(string szName, bool bLoad, string szDependencies)
     {
-        MenuManager sMenu = new GameObject("MenuManager").AddComponent<MenuManager>();
-        typeof(MenuManager).GetField("mGoToScenario", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sMenu, true);
-        return sMenu;
+        return "<ModInfo><load>" + (bLoad ? "true" : "false") + "</load><name>" + szName + "</name><version><major>2</major><minor>1</minor></version>" +
+            "<dependencies>" + szDependencies + "</dependencies><luaFolder>Menu</luaFolder><luaMenuEntryFile>MenuEntry.lua</luaMenuEntryFile></ModInfo>";
     }
 
-    private static void WriteModInfo(string szMods, string szName, bool bLoad, string szDependencies)
-    {
-        Directory.CreateDirectory(Path.Combine(szMods, szName));
-        File.WriteAllText(Path.Combine(szMods, szName, "ModInfo.xml"),
-            "<ModInfo><load>" + (bLoad ? "true" : "false") + "</load><name>" + szName + "</name><version><major>2</major><minor>1</minor></version>" +
-            "<dependencies>" + szDependencies + "</dependencies><luaFolder>Menu</luaFolder><luaMenuEntryFile>MenuEntry.lua</luaMenuEntryFile></ModInfo>");
-    }
-
+    // Only mods whose info says load are enabled; each keeps its found dependencies, loaded or not, with their versions;
+    // a missing dependency is an error and a folder without info no mod
     [Fact]
     public void ModInfoListsLoadingModsWithTheirDependencies()
     {
-        string szDataPath = Application.dataPath;
-        string szMods = Path.Combine(TempDir(), "StreamingAssets", "Mods");
-        WriteModInfo(szMods, "Base", false, "");
-        WriteModInfo(szMods, "Extra", true, "<dependency>Base</dependency><dependency>Missing</dependency>");
-        Directory.CreateDirectory(Path.Combine(szMods, "NoInfo"));
-        Application.dataPath = Path.GetDirectoryName(Path.GetDirectoryName(szMods));
-        try
+        using TempDataFolder data = new TempDataFolder(("Base/ModInfo.xml", InfoXml("Base", false, "")),
+            ("Extra/ModInfo.xml", InfoXml("Extra", true, "<dependency>Base</dependency><dependency>Missing</dependency>")), ("NoInfo/Notes.txt", ""));
+        IEnumerator routine = ModImporter.Instance.LoadMods();
+        while (routine.MoveNext())
         {
-            IEnumerator routine = ModImporter.Instance.LoadMods();
-            while (routine.MoveNext())
-            {
-            }
-        }
-        finally
-        {
-            Application.dataPath = szDataPath;
         }
 
-        ModInfo oMod = Assert.Single(ModImporter.Instance.EnabledModInfo);
-        Assert.Equal("Extra", oMod.mName);
-        Assert.Equal(Path.Combine(szMods, "Extra"), oMod.mPath);
+        Assert.Equal(new[] { "Core", "Extra" }, ModImporter.Instance.EnabledModInfo.ConvertAll(m => m.mName));
+        ModInfo oMod = ModImporter.Instance.EnabledModInfo[1];
+        Assert.Equal(Path.Combine(Application.streamingAssetsPath, "Mods", "Extra"), oMod.mPath);
         Assert.Equal("MenuEntry.lua", oMod.mLuaMenuEntryFile);
         ModInfo oDependency = Assert.Single(oMod.mDependencies);
         Assert.Equal("Base", oDependency.mName);
         Assert.False(oDependency.mModInfo.load);
         Assert.Equal(2, oDependency.mVersion.mMajor);
         Assert.Equal(1, oDependency.mVersion.mMinor);
-    }
-
-    [Fact]
-    public void XmlScenarioBecomesALuaTable()
-    {
-        string szPath = Path.Combine(TempDir(), "Landing.xml");
-        File.WriteAllText(szPath, "<Scenario><Name>Landing</Name><Start Food=\"10\" /><Colonist>A</Colonist><Colonist>B</Colonist></Scenario>");
-
-        ScenarioMenu().LaunchCampaign(szPath);
-
-        object[] aResults = Script.DoString("local t = _G[ [[" + szPath + "]] ] return t.Name, t.Start.Food, #t.Colonist, t.Colonist[2], Scenario_ScriptInformation.PartialScenarioPath");
-        Assert.Equal(new object[] { "Landing", "10", 2.0, "B", szPath }, aResults);
-        Assert.Equal(EMenuState.Count, StateManager.Instance.MenuState);
-    }
-
-    [Fact]
-    public void LuaScenarioMainIsCalled()
-    {
-        string szPath = Path.Combine(TempDir(), "Landing.lua");
-        File.WriteAllText(szPath, "function Helper() end\nfunction Main() Log('landing') Scenario_ScriptInformation.Started = Scenario_ScriptInformation.PartialScenarioPath end");
-
-        ScenarioMenu().LaunchCampaign(szPath);
-
-        Assert.Equal(new object[] { szPath }, Script.DoString("return Scenario_ScriptInformation.Started"));
-        Assert.Equal(new object[] { "function" }, Script.DoString("return type(Helper)"));
+        Assert.Equal(new[] { "Mod Extra: dependency Missing not found" }, m_Errors);
     }
 }

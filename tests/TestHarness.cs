@@ -4,6 +4,40 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+// A data folder of its own: the shipped Assets copied to a temporary directory, plus the given mod files written
+// under StreamingAssets/Mods (a path such as "Extra/Mod.lua" and its text); Application.dataPath points at the copy
+// until Dispose puts it back and deletes the directory
+public sealed class TempDataFolder : IDisposable
+{
+    public readonly string m_szDataPath;
+    private readonly string m_szOldDataPath = Application.dataPath;
+
+    public TempDataFolder(params (string szModFile, string szText)[] aModFiles)
+    {
+        string szShipped = Path.Combine(AppContext.BaseDirectory, "Assets");
+        m_szDataPath = Path.Combine(Path.GetTempPath(), "GameTests_" + Guid.NewGuid().ToString("N"), "Assets");
+        foreach (string szFile in Directory.GetFiles(szShipped, "*", SearchOption.AllDirectories))
+        {
+            string szTo = Path.Combine(m_szDataPath, Path.GetRelativePath(szShipped, szFile));
+            Directory.CreateDirectory(Path.GetDirectoryName(szTo));
+            File.Copy(szFile, szTo);
+        }
+        foreach ((string szModFile, string szText) in aModFiles)
+        {
+            string szTo = Path.Combine(m_szDataPath, "StreamingAssets", "Mods", szModFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(szTo));
+            File.WriteAllText(szTo, szText);
+        }
+        Application.dataPath = m_szDataPath;
+    }
+
+    public void Dispose()
+    {
+        Application.dataPath = m_szOldDataPath;
+        Directory.Delete(Path.GetDirectoryName(m_szDataPath), true);
+    }
+}
+
 // What the scene tests share: the start's scenes on the shipped data, errors caught, frames run until a condition holds
 public abstract class SceneTest : IDisposable
 {
