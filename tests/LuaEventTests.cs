@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -7,26 +5,14 @@ using Xunit;
 // Lua events and script errors, in a game of the Core scenario with a small "Test" mod beside the Core mod
 public class LuaEventTests : SceneTest
 {
-    readonly string m_szRoot = Path.Combine(Path.GetTempPath(), "LuaEventTests_" + Guid.NewGuid().ToString("N"));
+    readonly TempDataFolder m_Data;
 
     public LuaEventTests()
     {
-        string szShipped = Application.dataPath;
-        foreach (string szFile in Directory.GetFiles(szShipped, "*", SearchOption.AllDirectories))
-        {
-            string szTo = Path.Combine(m_szRoot, "Assets", Path.GetRelativePath(szShipped, szFile));
-            Directory.CreateDirectory(Path.GetDirectoryName(szTo));
-            File.Copy(szFile, szTo);
-        }
-        Application.dataPath = Path.Combine(m_szRoot, "Assets");
-        string szMod = Path.Combine(Application.streamingAssetsPath, "Mods", "Test");
-        Directory.CreateDirectory(Path.Combine(szMod, "Cards"));
-        Directory.CreateDirectory(Path.Combine(szMod, "Anomalies"));
-        File.WriteAllText(Path.Combine(szMod, "Cards", "Pinger.lua"), "function Init()\n Card.SetType('Building')\n Card.SetName('Pinger')\n"
-            + " Card.SetImage('Card_Farm')\n Card.AddEvent('Ping', 1)\nend\nfunction Ping()\n Stockpile.AddPolymers(100)\n Card.RepeatEvent('Ping')\nend\n");
-        File.WriteAllText(Path.Combine(szMod, "Anomalies", "Unlock.lua"), "function StartGame()\n Game.UnlockCard('Pinger')\nend\n");
-        File.WriteAllText(Path.Combine(szMod, "Anomalies", "Broken.lua"), "function StartGame()\n Game.ShowMessage('A', 'B')\nend\n");
-
+        m_Data = new TempDataFolder(("Test/Cards/Pinger.lua", "function Init()\n Card.SetType('Building')\n Card.SetName('Pinger')\n"
+            + " Card.SetImage('Card_Farm')\n Card.AddEvent('Ping', 1)\nend\nfunction Ping()\n Stockpile.AddPolymers(100)\n Card.RepeatEvent('Ping')\nend\n"),
+            ("Test/Anomalies/Unlock.lua", "function StartGame()\n Game.UnlockCard('Pinger')\nend\n"),
+            ("Test/Anomalies/Broken.lua", "function StartGame()\n Game.ShowMessage('A', 'B')\nend\n"));
         ModConfig config = new ModConfig();
         config.modConfig = new[] { new ModStatus { folder = "Core", enabled = true }, new ModStatus { folder = "Test", enabled = true } };
         StaticData.SetModConfig(config);
@@ -34,9 +20,9 @@ public class LuaEventTests : SceneTest
 
     public override void Dispose()
     {
-        base.Dispose();
         StaticData.SetModConfig(null);
-        Directory.Delete(m_szRoot, true);
+        m_Data.Dispose();
+        base.Dispose();
     }
 
     // A build menu card dropped on the discard area never entered play: its event does not fire
