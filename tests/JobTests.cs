@@ -178,16 +178,15 @@ public class JobTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // 15: the scientist researches the beacon, which wins: the end screen shows the game's figures and goes back to the
-    // menu; a colony with no colonist left is lost
+    // 15: turns end until the colony fleet arrives, which wins: the end screen shows the game's figures and goes back to
+    // the menu; a colony with no colonist left is lost
     [Fact]
     public void VictoryShowsEndScreen()
     {
         GameManager g = StartPlaying();
         int nColonists = g.GetCardManager().GetColonistCardCount();
-        Player.Do("drag \"Card (Scientist)\" \"Card (Beacon)\"");
         int nTurns = 0;
-        while (Scene() == "Game" && nTurns < 8)
+        while (Scene() == "Game" && nTurns < 10)
         {
             EndTurn(g);
             nTurns++;
@@ -198,7 +197,6 @@ public class JobTests : SceneTest
         // The turn the game ends in is not counted: it ends before the next turn begins
         string szScore = Player.Resolve("Score").GetComponent<TMPro.TextMeshProUGUI>().text + "\n";
         Assert.Contains("Turns: " + (nTurns - 1) + "\n", szScore);
-        Assert.Contains("Technologies\u00A0Researched: 1\n", szScore);
         Assert.Contains("Colonists\u00A0Saved: " + nColonists + "\n", szScore);
         Player.Do("click MainMenuButton");
         Assert.True(FramesUntil(() => Scene() == "Menu"));
@@ -240,6 +238,8 @@ public class JobTests : SceneTest
         {
             File.Delete("DebugSave.sav");
         }
+        Player.Frames(300);
+        Assert.Equal("Game", Scene());
         Assert.Contains("Card (Generator)", Player.Do("show"));
         Assert.Empty(m_Errors);
     }

@@ -10,11 +10,16 @@ function Init()
     Card.ProduceWaterStorage(20)
     Card.SetCanDemolish(false)
     Card.AddEvent("DropSupplies", 3)
+    Card.AddEvent("FleetArrives", 6)
 end
 
 function DropSupplies()
     Game.SpawnCard("SupplyDrop")
     Card.RepeatEvent("DropSupplies")
+end
+
+function FleetArrives()
+    Game.Victory()
 end
 
 function EndTurn()

@@ -1,6 +1,6 @@
 function Init()
     Scenario.SetName("Temperate World")
-    Scenario.SetDescription("A mild planet with fertile soil. Repair the generator, feed the colony and hold off the local wildlife until the beacon calls the fleet. The colony is lost when no colonist is left.")
+    Scenario.SetDescription("A mild planet with fertile soil. Repair the generator, feed the colony and hold off the local wildlife until the colony fleet arrives in a few turns. The colony is lost when no colonist is left.")
 end
 
 function StartGame()
@@ -18,7 +18,6 @@ function StartGame()
     Game.SpawnCard("Geology")
     Game.SpawnCard("Hydroponics")
     Game.SpawnCard("Survey")
-    Game.SpawnCard("Beacon")
 
     Stockpile.SetMaterials(40)
     Stockpile.SetPolymers(0)
