@@ -55,6 +55,7 @@ public class ModuleCard : ModuleBase
         if (eType == ECardType.None)
         {
             UnityEngine.Debug.LogError("Error in Lua script: Type " + szType + " is not valid");
+            return;
         }
 
         ECardType eInitialType = m_CardData.GetCardType();   

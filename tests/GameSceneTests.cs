@@ -18,4 +18,18 @@ public class GameSceneTests : SceneTest
         Assert.Matches("Card \\(Colonist\\)/Name at [^:]*: \"\\w+ \\w+\"", szShow);
         Assert.Empty(m_Errors);
     }
+
+    // A mod card whose script sets no type is refused; the cards of the scenario still spawn
+    [Fact]
+    public void CardWithoutTypeIsRefusedAndGameStillSpawnsCards()
+    {
+        using TempDataFolder data = new TempDataFolder(("Extra/Mod.lua", "function Init() Mod.SetName('Extra') end"),
+            ("Extra/Cards/Typeless.lua", "function Init() Card.SetName('Typeless') end"));
+        ModConfig config = new ModConfig();
+        config.modConfig = new[] { new ModStatus { folder = "Core", enabled = true }, new ModStatus { folder = "Extra", enabled = true } };
+        StaticData.SetModConfig(config);
+        Assert.True(StartGame().GetMainPhaseActive());
+        Assert.Contains("Card (Generator)", Player.Do("show"));
+        Assert.Equal(new[] { "Card type out of range." }, m_Errors);
+    }
 }

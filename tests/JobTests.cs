@@ -43,13 +43,16 @@ public class JobTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // 9: a scientist put to work on a tech researches it over the turns; its completion unlocks its building
+    // 9: a scientist put to work on a tech researches it over the turns; its completion unlocks its building. Dropped
+    // in the gap beside the tech, off its collider, the worker still fills the slot the tech shows
     [Fact]
     public void WorkersCompleteProjects()
     {
         GameManager g = StartPlaying();
-        Player.Do("drag \"Card (Scientist)\" \"Card (Geology)\"");
+        Vector3 v3Gap = Player.Resolve("Card (Geology)").transform.position + new Vector3(0.53f, 0f, 0f);
+        Player.Do(System.FormattableString.Invariant($"drag \"Card (Scientist)\" {v3Gap.x},{v3Gap.y}"));
         Assert.Equal(1, Player.Resolve("Card (Geology)").GetComponent<CardJob>().GetWorkerCount());
+        Assert.Contains("Card (Geology)/WorkerSlot0 at", Player.Do("show"));
         for (int i = 0; i < 4 && !g.GetCardFactory().GetCardData("Mine").GetUnlocked(); i++)
             EndTurn(g);
         Player.Do("click BuildButton");

@@ -12,7 +12,8 @@ public class LuaEventTests : SceneTest
         m_Data = new TempDataFolder(("Test/Cards/Pinger.lua", "function Init()\n Card.SetType('Building')\n Card.SetName('Pinger')\n"
             + " Card.SetImage('Card_Farm')\n Card.AddEvent('Ping', 1)\nend\nfunction Ping()\n Stockpile.AddPolymers(100)\n Card.RepeatEvent('Ping')\nend\n"),
             ("Test/Anomalies/Unlock.lua", "function StartGame()\n Game.UnlockCard('Pinger')\nend\n"),
-            ("Test/Anomalies/Broken.lua", "function StartGame()\n Game.ShowMessage('A', 'B')\nend\n"));
+            ("Test/Anomalies/Broken.lua", "function StartGame()\n Game.ShowMessage('A', 'B')\n Game.ShowChoice('Q', 'Yes', '', '', 'Picked')\n"
+                + " Game.UnlockCard('Pinger')\nend\n"));
         ModConfig config = new ModConfig();
         config.modConfig = new[] { new ModStatus { folder = "Core", enabled = true }, new ModStatus { folder = "Test", enabled = true } };
         StaticData.SetModConfig(config);
@@ -40,13 +41,14 @@ public class LuaEventTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // An exception from the game's code that a script calls is that script's error, and the game goes on loading
+    // A script without a card shows no message or choice: each is its error, the script goes on and the game starts
     [Fact]
-    public void ExceptionInCalledCodeIsTheScriptsError()
+    public void MessagesAndChoicesNeedACardScript()
     {
         StaticData.AddAnomalyID("Broken");
-        SceneManager.LoadSceneNow(1);
-        Assert.True(FramesUntil(() => !UIManager.GetInstance().m_oLoadingScreen.activeSelf));
-        Assert.Contains("Anomalies/Broken.lua", Assert.Single(m_Errors).Replace('\\', '/'));
+        GameManager sGameManager = StartGame();
+        Assert.True(sGameManager.GetMainPhaseActive());
+        Assert.True(sGameManager.GetCardFactory().GetCardData("Pinger").GetUnlocked());
+        Assert.Equal(new[] { "ShowMessage() must be called from a card's script.", "ShowChoice() must be called from a card's script." }, m_Errors);
     }
 }

@@ -78,22 +78,26 @@ public class LuaModsTests : SceneTest
         Assert.Empty(m_Errors);
     }
 
-    // A function the script lacks is skipped; runtime and syntax errors are logged with the script's path and line
+    // A function the script lacks is skipped; runtime and syntax errors are logged with the script's path and line, an
+    // exception of the code it calls with its path; the script loads no files
     [Fact]
     public void LuaScriptSkipsMissingFunctionsAndReportsErrors()
     {
         ModuleProbe probe = new ModuleProbe();
-        LuaScript script = new LuaScript("function Init() Probe.Hit('Init') end\nfunction Broken()\n  local x = nil\n  x.y = 1\nend", "Mods/Test/Cards/Probe.lua");
+        LuaScript script = new LuaScript("function Init() Probe.Hit('Init') Probe.Hit(type(loadfile)) end\nfunction Broken()\n  local x = nil\n  x.y = 1\nend\n"
+            + "function Throws() Probe.Repeat('Tick') end", "Mods/Test/Cards/Probe.lua");
         script.RegisterClass(probe);
         script.FinishRegistration();
         script.Call("Init");
         script.Call("StartTurn");
         script.Call("Broken");
+        script.Call("Throws");
         new LuaScript("function Init(\n end end", "Mods/Test/Cards/Syntax.lua").FinishRegistration();
 
-        Assert.Equal(new[] { "Init" }, probe.m_Calls);
-        Assert.Equal(2, m_Errors.Count);
+        Assert.Equal(new[] { "Init", "nil" }, probe.m_Calls);
+        Assert.Equal(3, m_Errors.Count);
         Assert.Contains(m_Errors, e => e.Contains("Mods/Test/Cards/Probe.lua:(4,"));
+        Assert.Contains(m_Errors, e => e.Contains("Mods/Test/Cards/Probe.lua: NullReferenceException"));
         Assert.Contains(m_Errors, e => e.Contains("Mods/Test/Cards/Syntax.lua:(2,"));
     }
 

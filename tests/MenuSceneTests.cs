@@ -8,12 +8,14 @@ using Xunit;
 
 public class MenuSceneTests : SceneTest
 {
-    // Each test: the shipped data plus an "Extra" mod named by its Mod.lua, in a data folder of its own
+    // Each test: the shipped data plus an "Extra" mod named by its Mod.lua, with 14 scenarios (two pages with Core's),
+    // in a data folder of its own
     readonly TempDataFolder m_Data;
 
     public MenuSceneTests()
     {
-        m_Data = new TempDataFolder(("Extra/Mod.lua", "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n"));
+        m_Data = new TempDataFolder(Enumerable.Range(1, 14).Select(i => ("Extra/Scenarios/Scenario" + i + ".lua", ""))
+            .Append(("Extra/Mod.lua", "function Init()\n Mod.SetName(\"Extra Mod\")\n Mod.SetPriority(1)\nend\n")).ToArray());
     }
 
     public override void Dispose()
@@ -85,6 +87,11 @@ public class MenuSceneTests : SceneTest
         Do("click", "NewGameButton");
         Player.Frames(10);
         Assert.False(Get<Button>("StartGameButton").interactable);
+
+        // The fifteenth scenario is alone on the second page, which scrolls into view
+        Do("click", "ScenarioMenu/Scroll/ScrollRightButton");
+        Player.Frames(10);
+        Assert.Equal(-581f, Get<RectTransform>("ScenarioMenu/Scroll/ScrollPanel").anchoredPosition.x);
 
         Do("click", "TemperateWorld");
         Do("click", "SupplyCache");

@@ -180,6 +180,14 @@ public class GameRulesTests : SceneTest
         Assert.Equal(2, SkillsAfter(false, 200));
         Assert.Equal(3, SkillsAfter(true, 200));
         Assert.Equal(3, SkillsAfter(true, 150));
+
+        // A colonist without skills learns a new one
+        List<ESkill> skills = (List<ESkill>)typeof(CardData).GetField("m_SkillList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(colonist);
+        for (int i = 0; i < 5; i++)
+        {
+            skills.Clear();
+            Assert.Equal(1, SkillsAfter(true, 200));
+        }
     }
 
     // Each turn worked adds the workers' skills to the project's totals, for every skill the totals hold

@@ -1,8 +1,10 @@
 using System.Collections;
 using System.IO;
 using Parhelion;
+using Parhelion.Config;
 using Parhelion.Scripting;
 using Parhelion.Scripting.Menu;
+using Parhelion.Serialize;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -24,6 +26,10 @@ public class TemplateMenuTests : SceneTest
         Assert.Equal(new object[] { "Core Landing", "20", 2.0, "Soldier", true, "Mods/Core/Menu/Campaign.lua" }, aResults);
         // The template logs the XML campaign's path as an error
         Assert.Equal(new[] { "Direcotry: Mods/Core/Menu/Campaign.xml" }, m_Errors);
+
+        // Read into the same table again, a repeated name still lists each of its entries once
+        SerializeManager.Instance.LuaSerialize(ConfigManager.Instance.LoadConfigFile("Mods/Core/Menu/Campaign.xml").Root, "Mods/Core/Menu/Campaign.xml");
+        Assert.Equal(2.0, Script.DoString("return #_G['Mods/Core/Menu/Campaign.xml'].Colonist")[0]);
     }
 
     private static string InfoXml(string szName, bool bLoad, string szDependencies)

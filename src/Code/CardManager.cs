@@ -293,7 +293,7 @@ public class	CardManager
 		}
 		
 		// Max 3 attack cards
-		if (m_CardFactory.GetCardData(szPrototypeName).GetCardType() == ECardType.Attack)
+		if (m_CardFactory.GetCardData(szPrototypeName)?.GetCardType() == ECardType.Attack)
 		{
 			if (GetAttackCardCount() >= 3)
 			{
@@ -683,6 +683,12 @@ public class	CardManager
 	{
 		Assert.Valid(m_CardFactory);
 		Assert.Valid(m_ActionManager);
+
+		if (!m_CardFactory.GetCardExists(szNewCardName))
+		{
+			Debug.Log("Attempting to spawn an invalid card: " + szNewCardName);
+			return 0;
+		}
 
 		ECardType eNewType = m_CardFactory.GetCardData(szNewCardName).GetCardType();
 		ECardType eActiveType = sActiveCard.GetCardData().GetCardType();

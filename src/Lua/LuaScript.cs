@@ -10,7 +10,7 @@ public class LuaScript
     // Constructors
     public LuaScript(string szLuaCode, string szScriptPath)
     {
-        m_Script = new Script();
+        m_Script = new Script(CoreModules.Preset_SoftSandbox);
         m_szLuaCode = szLuaCode;
         m_szScriptPath = szScriptPath;
     }

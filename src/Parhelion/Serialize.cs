@@ -41,6 +41,7 @@ namespace Parhelion.Serialize
                 oTable[oAttribute.Key] = oAttribute.Value;
             }
             Dictionary<string, int> dCounts = new Dictionary<string, int>();
+            HashSet<string> lListed = new HashSet<string>();
             foreach (ConfigNode oChild in oNode.m_lChildren)
             {
                 dCounts.TryGetValue(oChild.m_szName, out int nCount);
@@ -66,7 +67,7 @@ namespace Parhelion.Serialize
                 }
                 else
                 {
-                    if (oTable.Get(oChild.m_szName).IsNil())
+                    if (lListed.Add(oChild.m_szName))
                     {
                         oTable[oChild.m_szName] = new Table(oTable.OwnerScript);
                     }

@@ -54,6 +54,10 @@ public class UIHider : MonoBehaviour
     {
         if(m_eState == EState.Hidden || m_eState == EState.Hidding)
         {
+            if(m_eState == EState.Hidding)
+            {
+                m_fLerpTimer = 1.0f - m_fLerpTimer;
+            }
             m_eState = EState.Showing;
         }
     }
@@ -62,6 +66,10 @@ public class UIHider : MonoBehaviour
     {
         if (m_eState == EState.Showing || m_eState == EState.Visible)
         {
+            if (m_eState == EState.Showing)
+            {
+                m_fLerpTimer = 1.0f - m_fLerpTimer;
+            }
             m_eState = EState.Hidding;
         }
     }

@@ -464,6 +464,7 @@ public class CardUI : MonoBehaviour
 			if(m_sCardJob.GetWorkerByIndex(i) != null)
 			{
 				m_WorkerSlots[i].sprite = m_sAssetManager.GetSprite("Worker_Full");
+				oSpriteHolder.SetActive(true);
 			}
 			else
 			{

@@ -16,6 +16,11 @@ public class UISaturation : MonoBehaviour
         
     }
 
+    void OnDestroy()
+    {
+        Destroy(m_Image.material);
+    }
+
     public void SetSaturation(float fSaturation)
     {
         m_Image.material.SetFloat("_Saturation", fSaturation);

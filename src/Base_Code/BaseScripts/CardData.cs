@@ -1045,7 +1045,7 @@ public class CardData
         if(nCurrentSkillCount < nMaxSkillCount)
         {
             //Gather LevelUp candidates
-            if(Rand.GetInt(0, 100) < m_nChanceOfNewSkill)
+            if(Rand.GetInt(0, 100) < m_nChanceOfNewSkill || nCurrentSkillCount == 0)
             {
                 //Look for any missing skills amongst current skill lists
                 m_SkillRandomiser.Clear();

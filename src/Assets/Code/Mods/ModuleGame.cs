@@ -343,6 +343,11 @@ public class ModuleGame : ModuleBase
 			ThisCard = m_CardData.GetCard();
 		}
 		
+		if(!Assert.Valid(ThisCard, "ShowMessage() must be called from a card's script."))
+		{
+			return;
+		}
+		
 		m_ActionManager.AddAction_Message(ThisCard.gameObject, szTitle, szText);
 	}
 	
@@ -368,6 +373,11 @@ public class ModuleGame : ModuleBase
 		if(m_CardData)
 		{
 			ThisCard = m_CardData.GetCard();
+		}
+		
+		if(!Assert.Valid(ThisCard, "ShowChoice() must be called from a card's script."))
+		{
+			return;
 		}
 		
 		m_ActionManager.AddAction_ShowChoice(ThisCard, szDesc, szChoice0, szChoice1, szChoice2, szCallback);
@@ -400,6 +410,12 @@ public class ModuleGame : ModuleBase
 		if(Type == ECardType.None)
 		{
 			Debug.LogError("Error in Lua script: Type " + szType + " is not valid");
+			return;
+		}
+
+		if(!Data)
+		{
+			return;
 		}
 
 		ECardType PrevType = Data.GetCardType();

@@ -44,7 +44,10 @@ public class CardFactory
             ECardType eCardType = oCardData.GetCardType();
             bool bResult = Assert.True((int)eCardType >= 0 && (int)eCardType < 7, "Card type out of range.");
             if(!bResult)
+            {
+                m_bInitialisingCards = false;
                 return;
+            }
 
             m_CardDataPrototypes.Add(oCardData);
             m_CardLuaDefs.Add(cardLuaDefs[i]);

@@ -216,10 +216,10 @@ public class CardInputManager
         CardData oCardData = sCard.GetCardData();
 
         GameObject oCardTarget = GetDragMouseTarget(oCard);
-        if (oCardTarget)
+        if (oCardTarget && (!m_bBuyingCard || m_ResourceManager.GetCanAffordCard(oCardData)))
         {
             CardJob sJob = oCardTarget.GetComponent<CardJob>();
-            if (sJob.IsWorkerAllowed(oCard))
+            if (sJob && sJob.IsWorkerAllowed(oCard))
             {
                 sJob.AddWorker(oCard);
             }

@@ -339,10 +339,12 @@ public class AttackManager
 				{
 						// Found a matching battle, avoid merging too many attackers. Arbitrary number.
 						if( m_BattleList[ j ].m_nAttackerCount < 3 )
+						{
 						m_BattleList[ j ].Merge( newbattle );
 							
 							bShouldCreateNew = false;
 							break;
+						}
 						}
 					}
 					

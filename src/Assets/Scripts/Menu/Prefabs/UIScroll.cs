@@ -84,7 +84,7 @@ public class UIScroll : MonoBehaviour
 
 		// Check if we can move
 		Vector2 v = m_ScrollPanelTransform.anchoredPosition;
-		if( v.x - m_fScrollWidth > -m_fRightMostX )
+		if( v.x - m_fScrollWidth >= -m_fRightMostX )
 		{
 			v.x -= m_fScrollWidth;
 

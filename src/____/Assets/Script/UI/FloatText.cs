@@ -31,8 +31,6 @@ public class FloatText : MonoBehaviour
     {
         gameObject.transform.localPosition += Vector3.up * m_fSpeed * Time.deltaTime;
 
-        m_Text.CrossFadeAlpha(0, m_fLifetime, false);
-
         if(m_Text.canvasRenderer.GetAlpha()<=0.01f)
         {
             m_sFloatTextManager.Deallocate(gameObject);
@@ -45,5 +43,6 @@ public class FloatText : MonoBehaviour
     {
         m_Text.text = szText;
         m_Text.CrossFadeAlpha(1, 0, true);
+        m_Text.CrossFadeAlpha(0, m_fLifetime, false);
     }
 }
