@@ -8,26 +8,26 @@ public class CombatHit
 
 public class Battle
 {
-    public GameObject[] m_aAttacker = new GameObject[3];
+    public GameObject[] m_aAttacker = new GameObject[GameRules.m_nMaxAttackers];
 
-    public GameObject[] m_aDefenders = new GameObject[3];
+    public GameObject[] m_aDefenders = new GameObject[GameRules.m_nMaxWorkers];
     
-    public GameObject[] m_aDummyAttackers = new GameObject[3];
+    public GameObject[] m_aDummyAttackers = new GameObject[GameRules.m_nMaxAttackers];
     
-    public GameObject[] m_aDummyDefenders = new GameObject[3];
+    public GameObject[] m_aDummyDefenders = new GameObject[GameRules.m_nMaxWorkers];
     
-    public Vector3[] m_av3AttackerOffsets = new Vector3[3];
+    public Vector3[] m_av3AttackerOffsets = new Vector3[GameRules.m_nMaxAttackers];
 
-    public Vector3[] m_av3DefenderOffsets = new Vector3[3];
+    public Vector3[] m_av3DefenderOffsets = new Vector3[GameRules.m_nMaxWorkers];
 
     public int m_nAttackerCount;
     public int m_nDefenderCount;
 
-    public float[] m_afAttackerAnimTime = new float[3];
-    public float[] m_afDefenderAnimTime = new float[3];
+    public float[] m_afAttackerAnimTime = new float[GameRules.m_nMaxAttackers];
+    public float[] m_afDefenderAnimTime = new float[GameRules.m_nMaxWorkers];
 
-    public CombatHit[]	m_aAttackerHits = new CombatHit[3];
-    public CombatHit[]	m_aDefenderHits = new CombatHit[3];
+    public CombatHit[]	m_aAttackerHits = new CombatHit[GameRules.m_nMaxAttackers];
+    public CombatHit[]	m_aDefenderHits = new CombatHit[GameRules.m_nMaxWorkers];
     public bool        m_bAttackBlocked;
 
     public Battle(CardManager cardManager, GameObject oAttacker)
@@ -40,7 +40,7 @@ public class Battle
 
         if(cardJob.GetWorkerCount() > 0)
         {
-            for(int i = 0; i < 3; i++)
+            for(int i = 0; i < GameRules.m_nMaxWorkers; i++)
             {
                 GameObject oWorker = cardJob.GetWorkerByIndex(i);
                 if(oWorker)
@@ -72,20 +72,17 @@ public class Battle
     {
         if(!m_bAttackBlocked)
         {
-            CombatHit attackHit = AttackManager.CalculateAttackAgainstBuilding(m_aAttacker[0], m_aDefenders[0], 0);
-            m_aAttackerHits[0] = attackHit;
+            m_aAttackerHits[0] = AttackManager.CalculateAttackAgainstBuilding(m_aAttacker[0], m_aDefenders[0], 0);
         }
         else
         {
             int nDefenderTarget = Rand.GetInt(0, m_nDefenderCount);
 
-            CombatHit attackHit = AttackManager.CalculateAttack(m_aAttacker[0], m_aDefenders[nDefenderTarget], nDefenderTarget, false);
-            m_aAttackerHits[0] = attackHit;
+            m_aAttackerHits[0] = AttackManager.CalculateAttack(m_aAttacker[0], m_aDefenders[nDefenderTarget], nDefenderTarget, false);
 
             for(int i = 0; i < m_nDefenderCount; i++)
             {
-                CombatHit defendHit = AttackManager.CalculateAttack(m_aDefenders[i], m_aAttacker[0], 0, true);
-                m_aDefenderHits[i] = defendHit;
+                m_aDefenderHits[i] = AttackManager.CalculateAttack(m_aDefenders[i], m_aAttacker[0], 0, true);
             }
         }
     }

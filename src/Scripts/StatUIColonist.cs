@@ -47,13 +47,13 @@ public class StatUIColonist : StatUI
 
 
         string szStats = "";
-        for (int nOut = 0; nOut < 7; ++nOut)
+        for (int nOut = 0; nOut < (int)ECardType.Count; ++nOut)
         {
             ECardType eCardType = (ECardType)nOut;
             int nProduction = m_sResourceManager.GetStat(m_eResource, EChange.Production, eCardType);
             szStats += StatToString(eCardType, nProduction, EStatSigned.Normal);
         }
-        for (int nIn = 0; nIn < 7; ++nIn)
+        for (int nIn = 0; nIn < (int)ECardType.Count; ++nIn)
         {
             ECardType eCardType = (ECardType)nIn;
             int nConsumption = m_sResourceManager.GetStat(m_eResource, EChange.Consumption, eCardType);

@@ -439,8 +439,7 @@ public class CombatTray : MonoBehaviour
 	// Update the animation on the dummy card.
 	public bool UpdateAnimation( GameObject oActor, float fPrevTime, float fNewTime )
 	{
-        var asset = GetTimeline(oActor);
-        m_sDirector.playableAsset = asset;
+        m_sDirector.playableAsset = GetTimeline(oActor);
 
         // Animation needs to be in beginning, not post last animation.
         m_sDirector.time = fNewTime;

@@ -22,15 +22,13 @@ public class MenuSoundManager : MonoBehaviour
 
     public static void PlayButtonHover()
     {
-        bool bSoundsEnabled = SettingsManager.GetSoundsEnabled();
-        if (!bSoundsEnabled)
+        if (!SettingsManager.GetSoundsEnabled())
             return;
     }
 
     public static void PlayButtonClick()
     {
-        bool bSoundsEnabled = SettingsManager.GetSoundsEnabled();
-        if (!bSoundsEnabled)
+        if (!SettingsManager.GetSoundsEnabled())
             return;
 
         m_Instance.PlaySoundInternal(m_Instance.m_ButtonClick);

@@ -31,7 +31,7 @@ public class AttackManager
 
     public AttackManager()
     {
-        for (int i=0; i<=10; i++)
+        for (int i=0; i<=GameRules.m_nMaxThreat; i++)
         {
             m_anAttackDelay[i] = 6-(i/2);
             m_anEasyAttacks[i] = 1;
@@ -60,8 +60,8 @@ public class AttackManager
 		{
             int nThreat = m_ResourceManager.GetSurplus(EResource.Threat);
 
-            if (nThreat < 0)              nThreat = 0;
-			else if (nThreat > 10)		nThreat = 10;
+            if (nThreat < GameRules.m_nMinThreat)              nThreat = GameRules.m_nMinThreat;
+			else if (nThreat > GameRules.m_nMaxThreat)		nThreat = GameRules.m_nMaxThreat;
 
 			int nTurnDiff = m_nCurrentAttackDelay - m_nAttackTurnCounter;
 
@@ -100,8 +100,8 @@ public class AttackManager
 
         int nThreat = m_ResourceManager.GetSurplus(EResource.Threat);
 
-        if (nThreat < 0)              nThreat = 0;
-        else if (nThreat > 10)		nThreat = 10;
+        if (nThreat < GameRules.m_nMinThreat)              nThreat = GameRules.m_nMinThreat;
+        else if (nThreat > GameRules.m_nMaxThreat)		nThreat = GameRules.m_nMaxThreat;
         
         m_nCurrentAttackDelay = m_anAttackDelay[nThreat];
     }
@@ -128,7 +128,7 @@ public class AttackManager
 
 	public void SetThreatScale( int nThreat, int nAttackDelay, int nEasyAttacks, int nMediumAttacks, int nHardAttacks )
 	{
-        if (nThreat >= 0 && nThreat <= 10)
+        if (nThreat >= GameRules.m_nMinThreat && nThreat <= GameRules.m_nMaxThreat)
         {
             m_anAttackDelay[nThreat] = nAttackDelay;
 
@@ -168,10 +168,10 @@ public class AttackManager
 
         int surplus = m_ResourceManager.GetSurplus(EResource.Threat);
 
-		if (surplus < 0)
-			surplus = 0;
-		else if (surplus > 10)
-			surplus = 10;
+		if (surplus < GameRules.m_nMinThreat)
+			surplus = GameRules.m_nMinThreat;
+		else if (surplus > GameRules.m_nMaxThreat)
+			surplus = GameRules.m_nMaxThreat;
 
 		return m_anEasyAttacks[surplus];
 	}
@@ -182,10 +182,10 @@ public class AttackManager
 
         int surplus = m_ResourceManager.GetSurplus(EResource.Threat);
 
-        if (surplus < 0)
-			surplus = 0;
-		else if (surplus > 10)
-			surplus = 10;
+        if (surplus < GameRules.m_nMinThreat)
+			surplus = GameRules.m_nMinThreat;
+		else if (surplus > GameRules.m_nMaxThreat)
+			surplus = GameRules.m_nMaxThreat;
 			
 		return m_anMediumAttacks[surplus];
 	}
@@ -196,10 +196,10 @@ public class AttackManager
 
         int surplus = m_ResourceManager.GetSurplus(EResource.Threat);
 
-        if (surplus < 0)
-			surplus = 0;
-		else if (surplus > 10)
-			surplus = 10;
+        if (surplus < GameRules.m_nMinThreat)
+			surplus = GameRules.m_nMinThreat;
+		else if (surplus > GameRules.m_nMaxThreat)
+			surplus = GameRules.m_nMaxThreat;
 			
 		return m_anHardAttacks[surplus];
 	}
@@ -231,11 +231,11 @@ public class AttackManager
         int nDamage = 0;
 
 		// Avoid negative numbers.
-		if (nThreat < 0)
-			nThreat = 0;
+		if (nThreat < GameRules.m_nMinThreat)
+			nThreat = GameRules.m_nMinThreat;
 
-		if (nThreat > 10)
-			nThreat = 10;
+		if (nThreat > GameRules.m_nMaxThreat)
+			nThreat = GameRules.m_nMaxThreat;
 		
 		// Calculuate each side's strength. A player attack uses their defense and the opponents threat.
 		// An enemy attack uses it's threat and the player's defense.
@@ -277,13 +277,11 @@ public class AttackManager
 			nDamage += 1;
 		}
 
-		CombatHit sHit = new CombatHit
+		return new CombatHit
 		{
 			m_nTargetIndex = nTargetIndex,
 			m_nDamageDealt = nDamage
 		};
-
-		return sHit;
 	}
 
 	public static CombatHit CalculateAttackAgainstBuilding( GameObject oAttacker, GameObject oDefender, int nTargetIndex )
@@ -297,13 +295,11 @@ public class AttackManager
 		if (combat >= 4)
 			nDamage = 2;
 
-		CombatHit sHit = new CombatHit
+		return new CombatHit
 		{
 			m_nTargetIndex = nTargetIndex,
 			m_nDamageDealt = nDamage
 		};
-
-		return sHit;
 	}
 
 	public List<Battle> CalculateCombat()
@@ -338,7 +334,7 @@ public class AttackManager
 					if( newbattle.m_aDefenders[ 0 ] == m_BattleList[ j ].m_aDefenders[ 0 ] )
 				{
 						// Found a matching battle, avoid merging too many attackers. Arbitrary number.
-						if( m_BattleList[ j ].m_nAttackerCount < 3 )
+						if( m_BattleList[ j ].m_nAttackerCount < GameRules.m_nMaxAttackers )
 						{
 						m_BattleList[ j ].Merge( newbattle );
 							
