@@ -93,7 +93,7 @@ public class JobTests : SceneTest
         EndTurn(g);
         Assert.DoesNotContain("Card (Farm)", Player.Do("show"));
         Assert.Equal(50, Materials(g));
-        Assert.Equal(1, ScoreManager.GetDemomlished());
+        Assert.Equal(1, ScoreManager.GetDemolished());
         Assert.Empty(m_Errors);
     }
 

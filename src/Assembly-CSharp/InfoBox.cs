@@ -58,8 +58,8 @@ public class InfoBox : MonoBehaviour
 
     public void ShowSkillIcon(ESkill eNewSkill)
     {
-        InfoBoxGeneral newBox = (InfoBoxGeneral)m_InfoGeneral;
-        newBox.SetSkillIcon(eNewSkill);
+        InfoBoxGeneral sGeneralBox = (InfoBoxGeneral)m_InfoGeneral;
+        sGeneralBox.SetSkillIcon(eNewSkill);
     }
 
 

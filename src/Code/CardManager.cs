@@ -835,7 +835,7 @@ public class	CardManager
 			m_ResourceManager.AddStockpile(EResource.Materials, nMaterialsCost);
 			m_ResourceManager.AddStockpile(EResource.Polymers, nPolymersCost);
 			DestroyCardByAction(oCard);		// Will be asynch action
-			ScoreManager.IncreaseDemloished();
+			ScoreManager.IncreaseDemolished();
 
 			// Play destoyed sound
 			string szSoundFX = sCardData.GetDestructionSound();

@@ -110,25 +110,25 @@ public class TooltipPanel : MonoBehaviour
 
         //This is (0, 0) for the top left ignoring any scaling, unity's layout code reports the bottom left
         //For this reason we have to fake it
-        float nWidth = m_rectTransform.rect.width * m_canvas.scaleFactor;
-        float nHeight = m_rectTransform.rect.height * m_canvas.scaleFactor;
+        float fWidth = m_rectTransform.rect.width * m_canvas.scaleFactor;
+        float fHeight = m_rectTransform.rect.height * m_canvas.scaleFactor;
 
         // Pivot is (0, 1)
         m_v3Position.x = Input.mousePosition.x + 15;
         m_v3Position.y = Input.mousePosition.y - 15;
 
         //This is now (0, 0) for the top left taking into account window scale
-        float nScreenWidth = Screen.width;
+        float fScreenWidth = Screen.width;
 
-        if (m_v3Position.x + nWidth > nScreenWidth)
+        if (m_v3Position.x + fWidth > fScreenWidth)
         {
-            m_v3Position.x = nScreenWidth - nWidth;
+            m_v3Position.x = fScreenWidth - fWidth;
         }
 
 
-        if (m_v3Position.y - nHeight < 0.0f)
+        if (m_v3Position.y - fHeight < 0.0f)
         {
-            m_v3Position.y = nHeight;
+            m_v3Position.y = fHeight;
         }
         m_v3Position.z = 10.0f;
         m_rectTransform.position = m_v3Position;

@@ -28,12 +28,12 @@ public class TutorialManager : MonoBehaviour
     {
         if (m_bRepairingGenerator)
         {
-            for (int nWorker = 0; nWorker < 3; ++nWorker)
+            for (int nWorker = 0; nWorker < GameRules.m_nMaxWorkers; ++nWorker)
             {
-                GameObject sWorker = m_sGenerator.GetWorkerByIndex(nWorker);
-                if (sWorker)
+                GameObject oWorker = m_sGenerator.GetWorkerByIndex(nWorker);
+                if (oWorker)
                 {
-                    Card sCard = sWorker.GetComponent<Card>();
+                    Card sCard = oWorker.GetComponent<Card>();
                     CardData sData = sCard.GetCardData();
 
                     if (sData.GetSkillTotal(ESkill.Engineering) > 0)
@@ -62,8 +62,8 @@ public class TutorialManager : MonoBehaviour
             int nMaxCards = m_CardManager.GetCardsInPlayCount();
             for (int nCard = 0; nCard < nMaxCards; ++nCard)
             {
-                GameObject sCardUI = m_CardManager.GetCardInPlay(nCard);
-                CardJob sJob = sCardUI.GetComponent<CardJob>();
+                GameObject oCard = m_CardManager.GetCardInPlay(nCard);
+                CardJob sJob = oCard.GetComponent<CardJob>();
 
                 if(sJob.GetCardData().GetConditionCount() > 0)
                 {

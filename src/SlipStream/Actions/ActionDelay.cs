@@ -19,8 +19,8 @@ public class ActionDelay : ActionBase
         }
     }
 
-    public void SetDelay(float fTimer)
+    public void SetDelay(float fDelay)
     {
-        m_fDelay = fTimer;
+        m_fDelay = fDelay;
     }
 }

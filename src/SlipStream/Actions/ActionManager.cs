@@ -99,8 +99,8 @@ public class ActionManager
             {
                 AddAction_Delay(sActiveCard, 0.5f);
             }
-            ActionGlow ActionGlow = new ActionGlow( sActiveCard,  sActiveCard);
-            m_PendingAction.Enqueue( ActionGlow);
+            ActionGlow sGlowAction = new ActionGlow( sActiveCard,  sActiveCard);
+            m_PendingAction.Enqueue( sGlowAction);
             m_sActiveCard = sActiveCard;
         }
 

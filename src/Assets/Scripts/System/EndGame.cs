@@ -35,7 +35,7 @@ public class EndGame : MonoBehaviour
 		szStats += "Turns: " +                     ScoreManager.GetTurns();
 		szStats += "\nBuildings\u00A0Constructed: "  + ScoreManager.GetConstructed();
 		szStats += "\nBuildings\u00A0Upgraded: "     + ScoreManager.GetUpgraded();
-		szStats += "\nBuildings\u00A0Demolished: "   + ScoreManager.GetDemomlished();
+		szStats += "\nBuildings\u00A0Demolished: "   + ScoreManager.GetDemolished();
 		szStats += "\nTechnologies\u00A0Researched: " + ScoreManager.GetTechnologies();
 		szStats += "\nExpeditions\u00A0Completed: "  + ScoreManager.GetExpeditions();
 		szStats += "\nAttacks\u00A0Encountered: "    + ScoreManager.GetAttacks();

@@ -44,7 +44,7 @@ public static class ScoreManager
         m_nUpgraded++;
     }
 
-    public static void IncreaseDemloished()
+    public static void IncreaseDemolished()
     {
         m_nDemolished++;
     }
@@ -100,7 +100,7 @@ public static class ScoreManager
         return m_nUpgraded;
     }
 
-    public static int GetDemomlished()
+    public static int GetDemolished()
     {
         return m_nDemolished;
     }

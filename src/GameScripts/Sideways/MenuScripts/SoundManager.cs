@@ -8,7 +8,7 @@ public class SoundManager : MonoBehaviour
     public float m_fVolumeOffset    = 0.1f;
     public float m_fRepeatRatio     = 0.6f;
 
-    private AudioSource[] m_sAudioSource;
+    private AudioSource[] m_aAudioSources;
     public AudioMixerGroup[] m_Mixer;
     public bool[] m_aPlayOneShot;
 
@@ -16,13 +16,13 @@ public class SoundManager : MonoBehaviour
 
     private void Awake ()
     {
-        Assert.True(m_Mixer.Length == 6, "Incorrect number of audio mixer groups.");
+        Assert.True(m_Mixer.Length == (int)ESoundType.Count, "Incorrect number of audio mixer groups.");
 
-        m_sAudioSource = new AudioSource[m_Mixer.Length];
+        m_aAudioSources = new AudioSource[m_Mixer.Length];
         for (int i = 0; i < m_Mixer.Length; i++)
         {
-            m_sAudioSource[i] = gameObject.AddComponent<AudioSource>();
-            m_sAudioSource[i].outputAudioMixerGroup = m_Mixer[i];
+            m_aAudioSources[i] = gameObject.AddComponent<AudioSource>();
+            m_aAudioSources[i].outputAudioMixerGroup = m_Mixer[i];
         }
     }
     
@@ -34,8 +34,7 @@ public class SoundManager : MonoBehaviour
     
     public void PlaySound(string szSoundName, ESoundType eType)
     {
-        bool bSoundsEnabled = SettingsManager.GetSoundsEnabled();
-        if (!bSoundsEnabled)
+        if (!SettingsManager.GetSoundsEnabled())
             return;
 
         AudioClip sound = m_AssetManager.GetSound(szSoundName);
@@ -43,23 +42,23 @@ public class SoundManager : MonoBehaviour
         if (sound)
         {
             int nIndex = (int)eType;
-            if (nIndex >= m_sAudioSource.Length)
-                nIndex = m_sAudioSource.Length - 1;
+            if (nIndex >= m_aAudioSources.Length)
+                nIndex = m_aAudioSources.Length - 1;
 
-            m_sAudioSource[nIndex].volume = (0.9f + UnityEngine.Random.Range(-m_fVolumeOffset, m_fVolumeOffset));
-            m_sAudioSource[nIndex].pitch = 1.0f + UnityEngine.Random.Range(-m_fPitchOffset, m_fPitchOffset);
+            m_aAudioSources[nIndex].volume = (0.9f + UnityEngine.Random.Range(-m_fVolumeOffset, m_fVolumeOffset));
+            m_aAudioSources[nIndex].pitch = 1.0f + UnityEngine.Random.Range(-m_fPitchOffset, m_fPitchOffset);
             if (m_aPlayOneShot[nIndex])
             {
-                m_sAudioSource[nIndex].PlayOneShot(sound);
+                m_aAudioSources[nIndex].PlayOneShot(sound);
             }
             else
             {
-                if (!m_sAudioSource[nIndex].isPlaying 
-                    || m_sAudioSource[nIndex].time > m_sAudioSource[nIndex].clip.length * m_fRepeatRatio 
-                    || m_sAudioSource[nIndex].clip != sound)
+                if (!m_aAudioSources[nIndex].isPlaying 
+                    || m_aAudioSources[nIndex].time > m_aAudioSources[nIndex].clip.length * m_fRepeatRatio 
+                    || m_aAudioSources[nIndex].clip != sound)
                 {
-                    m_sAudioSource[nIndex].clip = sound;
-                    m_sAudioSource[nIndex].Play();
+                    m_aAudioSources[nIndex].clip = sound;
+                    m_aAudioSources[nIndex].Play();
                 }
             }
         }

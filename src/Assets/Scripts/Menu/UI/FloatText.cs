@@ -20,9 +20,9 @@ public class FloatText : MonoBehaviour
 
     void Start()
     {
-        UIManager uiM_Instance = UIManager.GetInstance();
+        UIManager sUIManager = UIManager.GetInstance();
 
-        m_sFloatTextManager = uiM_Instance.GetFloatTextManager();
+        m_sFloatTextManager = sUIManager.GetFloatTextManager();
        
     }
 

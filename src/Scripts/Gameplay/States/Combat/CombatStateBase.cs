@@ -1,7 +1,7 @@
 public abstract class CombatStateBase : StateBase
 {
 	protected CombatTray        m_sCombatTray;
-	protected ActionCombat		m_StateMachine;
+	protected ActionCombat		m_sActionCombat;
 
 	public CombatStateBase()
     {

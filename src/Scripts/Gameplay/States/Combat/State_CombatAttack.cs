@@ -1,8 +1,8 @@
 public class State_CombatAttack : CombatStateBase
 {
-	public State_CombatAttack(ActionCombat stateMachine)
+	public State_CombatAttack(ActionCombat sActionCombat)
 	{
-		m_StateMachine = stateMachine;
+		m_sActionCombat = sActionCombat;
 	}
 
 	public override void OnEnter()

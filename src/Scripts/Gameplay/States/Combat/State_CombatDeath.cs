@@ -10,11 +10,11 @@ public class State_CombatDeath : CombatStateBase
 	readonly float m_fStandardDelay = 0.3f;
 	readonly float m_fDyingDelay = 1.5f;
 	
-	public State_CombatDeath(ActionCombat combatHit)
+	public State_CombatDeath(ActionCombat sActionCombat)
 	{
         var gameManager = GameManager.GetInstance();
 		m_sSoundManager = gameManager.GetSoundManager();
-		m_StateMachine = combatHit;
+		m_sActionCombat = sActionCombat;
 	}
 
 	public override void OnEnter()
@@ -22,7 +22,7 @@ public class State_CombatDeath : CombatStateBase
 		m_fDelay = m_fStandardDelay;
 		
 		// Check for any dead cards.
-		foreach( Battle oBattle in m_StateMachine.GetResults() )
+		foreach( Battle oBattle in m_sActionCombat.GetResults() )
 		{
 			for( int i = 0; i < oBattle.m_nAttackerCount; i++ )
 			{
@@ -65,8 +65,8 @@ public class State_CombatDeath : CombatStateBase
 
 			m_fDelay = m_fDyingDelay;
 			
-			string szAttackSound = cardData.GetDestructionSound();
-			m_sSoundManager.PlaySound(szAttackSound, ESoundType.Combat);
+			string szDestructionSound = cardData.GetDestructionSound();
+			m_sSoundManager.PlaySound(szDestructionSound, ESoundType.Combat);
 		}
 	}
 }

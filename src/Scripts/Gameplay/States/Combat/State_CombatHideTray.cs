@@ -2,9 +2,9 @@ using ParhelionTools.Assertions;
 
 public class State_CombatHideTray : CombatStateBase
 {
-	public State_CombatHideTray(ActionCombat combatHit)
+	public State_CombatHideTray(ActionCombat sActionCombat)
 	{
-		m_StateMachine = combatHit;
+		m_sActionCombat = sActionCombat;
 	}
 
 	public override void OnEnter()

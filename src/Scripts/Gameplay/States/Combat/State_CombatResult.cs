@@ -5,13 +5,13 @@ public class State_CombatResult : CombatStateBase
 {
     private CardManager m_CardManager;
 
-    public State_CombatResult(ActionCombat combatHit)
+    public State_CombatResult(ActionCombat sActionCombat)
     {
         var gameManager = GameManager.GetInstance();
 
         m_CardManager = gameManager.GetCardManager();
 
-        m_StateMachine = combatHit;
+        m_sActionCombat = sActionCombat;
     }
 
     // Copy attacker damage to defenders.
@@ -34,7 +34,7 @@ public class State_CombatResult : CombatStateBase
 
 	public override void OnEnter()
 	{
-        foreach( Battle oBattle in m_StateMachine.GetResults() )
+        foreach( Battle oBattle in m_sActionCombat.GetResults() )
 		{
 			// Transfer all attacker results...
 		for( int i = 0; i < oBattle.m_nAttackerCount; i++ )
@@ -70,7 +70,7 @@ public class State_CombatResult : CombatStateBase
 
 	public override void OnUpdate(StateMachine stateMachine)
 	{
-        m_StateMachine.SetComplete();
+        m_sActionCombat.SetComplete();
     }
 
 	public override void OnExit()

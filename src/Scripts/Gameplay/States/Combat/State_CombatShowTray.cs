@@ -5,16 +5,16 @@ public class State_CombatShowTray : CombatStateBase
 {
 	private float m_fTimer;
 
-	public State_CombatShowTray(ActionCombat stateMachine)
+	public State_CombatShowTray(ActionCombat sActionCombat)
 	{
-		m_StateMachine = stateMachine;
+		m_sActionCombat = sActionCombat;
 	}
 
 	public override void OnEnter()
 	{
 		Assert.Valid(m_sCombatTray);
 		m_fTimer = 0.0f;
-		m_sCombatTray.ShowCombat(m_StateMachine.GetResults());
+		m_sCombatTray.ShowCombat(m_sActionCombat.GetResults());
     }
 
 	public override void OnUpdate(StateMachine stateMachine)
