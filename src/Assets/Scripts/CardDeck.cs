@@ -20,7 +20,7 @@ public class CardDeck
         {
             iCount--;
 
-            int k = (int)Rand.GetInt(0, (iCount + 1));
+            int k = Rand.GetInt(0, (iCount + 1));
             string value = m_Deck[k];
             m_Deck[k] = m_Deck[iCount];
             m_Deck[iCount] = value;

@@ -11,7 +11,7 @@ public class CardJob : MonoBehaviour
     BoxCollider             m_Collider      = null;
 
     private int             m_nWorkerCount  = 0;
-    private GameObject[]    m_aWorkerList   = new GameObject[3];
+    private GameObject[]    m_aWorkerList   = new GameObject[GameRules.m_nMaxWorkers];
 
     private bool            m_bEjectWorkersPending = false;
 
@@ -186,7 +186,7 @@ public class CardJob : MonoBehaviour
         if (bDraggedOff == false)
         {
             Vector3 v3WorkerPos = transform.position;
-            v3WorkerPos.y -= 1.51f;
+            v3WorkerPos.y -= GameRules.m_fCardHeight;
             oWorker.transform.position = m_sLocationManager.FindEmptyPosition(v3WorkerPos);
 
             m_sTable.ClearSpritesAtPos(oWorker.transform.position);
@@ -218,7 +218,7 @@ public class CardJob : MonoBehaviour
 
                 // set back to position above job card, find a free spot
                 Vector3 v3WorkerPos = transform.position;
-                v3WorkerPos.y -= 1.51f;
+                v3WorkerPos.y -= GameRules.m_fCardHeight;
                 oWorker.transform.position = m_sLocationManager.FindEmptyPosition(v3WorkerPos);
                 m_sTable.ClearSpritesAtPos(oWorker.transform.position);
 
@@ -396,7 +396,7 @@ public class CardJob : MonoBehaviour
 
             if (cond)
             {
-                if (cond.m_nTotalLabour >= 5)
+                if (cond.m_nTotalLabour >= CardData.m_nRepairLabourRequired)
                 {
                     m_CardData.RemoveCondition(cond);
                 }

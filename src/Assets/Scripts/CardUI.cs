@@ -57,14 +57,14 @@ public class CardUI : MonoBehaviour
 		m_sGlowScript	= GetComponent<GlowObject>();
 		m_sToolTip		= GetComponent<TooltipTrigger3D>();
 
-		if(m_SkillIcon.Length != 5)
+		if(m_SkillIcon.Length != CardData.m_nTotalMaxSkills)
 		{
-			Debug.LogError("Cards must have exactly " + 5 + " skill icons");
+			Debug.LogError("Cards must have exactly " + CardData.m_nTotalMaxSkills + " skill icons");
 		}
 
-		if(m_ConditionIcon.Length != 5)
+		if(m_ConditionIcon.Length != CardData.m_nTotalMaxConditions)
 		{
-			Debug.LogError("Cards must have exactly " + 5 + " condition icons");
+			Debug.LogError("Cards must have exactly " + CardData.m_nTotalMaxConditions + " condition icons");
 		}
 
 		m_SkillTooltips = new TooltipTrigger3D[m_SkillIcon.Length];
@@ -217,9 +217,9 @@ public class CardUI : MonoBehaviour
 
 					oOverlay.transform.SetParent(transform);
 					oOverlay.name = szTextureName;
-					Vector3 newScale = m_v3OverlayOffset;
-					newScale.z = fOffsetZ;
-					oOverlay.transform.localPosition = newScale;
+					Vector3 v3OverlayPos = m_v3OverlayOffset;
+					v3OverlayPos.z = fOffsetZ;
+					oOverlay.transform.localPosition = v3OverlayPos;
 					oOverlay.transform.localScale = new Vector3(0.343f, 0.343f, 1.0f);
 				}
 			}
@@ -340,7 +340,7 @@ public class CardUI : MonoBehaviour
 			if(treatableCondition)
 			{
 				int nLabourPerTurn = m_sCardJob.CalculateLabourPerTurn();
-				m_CardProgressBar.SetProgress(treatableCondition.m_nTotalLabour, 5, nLabourPerTurn);
+				m_CardProgressBar.SetProgress(treatableCondition.m_nTotalLabour, CardData.m_nRepairLabourRequired, nLabourPerTurn);
 				m_ProgressBar.gameObject.SetActive(true);
 			}
 			else if(!bComplete)

@@ -115,8 +115,7 @@ public class SpeechBubble : MonoBehaviour
         m_sText.ForceMeshUpdate(true, false);
 
         //Scale background to content, with margin            
-        Vector3 v3Size = new Vector3();
-        v3Size = m_sText.textBounds.size;
+        Vector3 v3Size = m_sText.textBounds.size;
         v3Size.x += m_fMargin;
         v3Size.y += m_fMargin;
         m_oBackground.transform.localScale = v3Size;

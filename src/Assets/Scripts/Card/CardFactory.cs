@@ -13,7 +13,7 @@ public class CardFactory
     private GameObject m_oCardPrefab;
     private GameObject m_oCharacterOverlay;
 
-    private List<int>[] m_CardPrototypeIndexes = new List<int>[7];
+    private List<int>[] m_CardPrototypeIndexes = new List<int>[(int)ECardType.Count];
     private Dictionary<string, int> m_CardPrototypeDictionary = new Dictionary<string, int>();
 
     private bool m_bInitialisingCards = false;
@@ -25,7 +25,7 @@ public class CardFactory
         m_oCardPrefab = oCardPrefab;
         m_oCharacterOverlay = oOverlayPrefab;
 
-        for(int i = 0; i < 7; ++i)
+        for(int i = 0; i < (int)ECardType.Count; ++i)
             m_CardPrototypeIndexes[i] = new List<int>();
     }
     public void LoadCards(string szModFolder)
@@ -42,7 +42,7 @@ public class CardFactory
             oCardLua.Init();
 
             ECardType eCardType = oCardData.GetCardType();
-            bool bResult = Assert.True((int)eCardType >= 0 && (int)eCardType < 7, "Card type out of range.");
+            bool bResult = Assert.True((int)eCardType >= 0 && (int)eCardType < (int)ECardType.Count, "Card type out of range.");
             if(!bResult)
             {
                 m_bInitialisingCards = false;
@@ -192,7 +192,6 @@ public class CardFactory
 
     public GameObject CreateCharacterSprite()
     {
-        GameObject oNewSprite = GameObject.Instantiate<GameObject>(m_oCharacterOverlay, Vector3.zero, Quaternion.identity);
-        return oNewSprite;
+        return GameObject.Instantiate<GameObject>(m_oCharacterOverlay, Vector3.zero, Quaternion.identity);
     }
 }

@@ -1,6 +1,6 @@
 public class TurnStateMachine
 {
-	private readonly BasePhase[] m_aStates = new BasePhase[8];
+	private readonly BasePhase[] m_aStates = new BasePhase[(int)EGamePhase.Count];
 	private EGamePhase m_eCurrentState = EGamePhase.None;
 
 	//==================================================================================================================
