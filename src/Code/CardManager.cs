@@ -12,7 +12,7 @@ public class	CardManager
 	private	ActionManager			m_ActionManager;
 	private	LocationManager			m_LocationManager;
 	private	ResourceManager			m_ResourceManager;
-	private	AttackManager			m_CombatManager;
+	private	AttackManager			m_AttackManager;
 	private	SpeechManager			m_SpeechManager;
 	private	SoundManager			m_sSoundManager;
 	private	LuaEventManager			m_LuaEventManager;
@@ -52,7 +52,7 @@ public class	CardManager
 		m_ActionManager		= m_sGameManager.GetActionManager();
 		m_DeckManager		= m_sGameManager.GetDeckManager();
 		m_CardFactory		= m_sGameManager.GetCardFactory();
-		m_CombatManager		= m_sGameManager.GetAttackManager();
+		m_AttackManager		= m_sGameManager.GetAttackManager();
 		m_SpeechManager = m_sGameManager.GetSpeechManager();
 		m_LuaEventManager	= m_sGameManager.GetLuaEventManager();
 		m_sSoundManager		= m_sGameManager.GetSoundManager();
@@ -587,9 +587,9 @@ public class	CardManager
 			bFirstAttack = true;
 		}
 
-		int dEasyAttacks = m_CombatManager.GetEasyAttacks();
-		int dMedAttacks = m_CombatManager.GetMediumAttacks();
-		int dHardAttacks = m_CombatManager.GetHardAttacks();
+		int dEasyAttacks = m_AttackManager.GetEasyAttacks();
+		int dMedAttacks = m_AttackManager.GetMediumAttacks();
+		int dHardAttacks = m_AttackManager.GetHardAttacks();
 
 		for (int i=0; i<dEasyAttacks; i++)
 		{

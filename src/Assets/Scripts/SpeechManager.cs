@@ -114,7 +114,7 @@ public class SpeechManager
     //Pick a card, then a sentence to say
     private void ShowRandomSpeech()
     {
-        string szRandomChannel = "";
+        string szRandomSpeech = "";
         
         //Get colonists to act as speakers
         GameObject oSpeaker = m_CardManager.GetRandomColonist();
@@ -130,8 +130,8 @@ public class SpeechManager
         //If there are wild animals about, the colonists are concerned
         if (nAttackCardCount > 0)
         {
-            szRandomChannel = m_RandTextManager.GetRandomDangerSpeech();
-            ShowRandomSpeechInternal(oSpeaker, szRandomChannel);
+            szRandomSpeech = m_RandTextManager.GetRandomDangerSpeech();
+            ShowRandomSpeechInternal(oSpeaker, szRandomSpeech);
             return;
         }
 
@@ -141,15 +141,15 @@ public class SpeechManager
         for (int nCard = 0; nCard < nColonistCardCount; nCard++)
         {
             GameObject oCard = m_CardManager.GetColonistCard(nCard);
-            Card cCard = oCard.GetComponent<Card>();
-            CardData cardData = cCard.GetCardData();
+            Card sCard = oCard.GetComponent<Card>();
+            CardData cardData = sCard.GetCardData();
             if (cardData.GetCanRandomlySpeak())
             {
                 int nMaxConditions = cardData.GetModifiedMaxConditions();
                 if (cardData.GetConditionCount() == (nMaxConditions - 1) && nMaxConditions > 1)
                 {
-                    szRandomChannel = m_RandTextManager.GetRandomLowHealthSpeech();
-                    ShowSpeech(oCard, szRandomChannel);
+                    szRandomSpeech = m_RandTextManager.GetRandomLowHealthSpeech();
+                    ShowSpeech(oCard, szRandomSpeech);
                     return; //return, otherwise we could get too many texts
                 }
             }
@@ -161,21 +161,21 @@ public class SpeechManager
             int nMorale = m_ResourceManager.GetSurplus(EResource.Morale);
             if (nMorale <= -m_nMoraleChat)
             {
-                szRandomChannel = m_RandTextManager.GetRandomLowMoraleSpeech();
-                ShowRandomSpeechInternal(oSpeaker, szRandomChannel);
+                szRandomSpeech = m_RandTextManager.GetRandomLowMoraleSpeech();
+                ShowRandomSpeechInternal(oSpeaker, szRandomSpeech);
                 return;
             }
             else if (nMorale >= m_nMoraleChat)
             {
-                szRandomChannel = m_RandTextManager.GetRandomHighMoraleSpeech();
-                ShowRandomSpeechInternal(oSpeaker, szRandomChannel);
+                szRandomSpeech = m_RandTextManager.GetRandomHighMoraleSpeech();
+                ShowRandomSpeechInternal(oSpeaker, szRandomSpeech);
                 return;
             }
         }
 
         //Otherwise show idle speech
-        szRandomChannel = m_RandTextManager.GetRandomIdleSpeech();
-        ShowRandomSpeechInternal(oSpeaker, szRandomChannel);
+        szRandomSpeech = m_RandTextManager.GetRandomIdleSpeech();
+        ShowRandomSpeechInternal(oSpeaker, szRandomSpeech);
     }
 
     //Set main phase to prime the random text countdown
@@ -208,10 +208,10 @@ public class SpeechManager
         }
 
         //Queue speak request
-        SpeechData newSpeach = new SpeechData();
-        newSpeach.m_oSpeeker = oCard;
-        newSpeach.m_szText = szText;
-        m_SpeechQueue.Enqueue(newSpeach);
+        SpeechData sData = new SpeechData();
+        sData.m_oSpeeker = oCard;
+        sData.m_szText = szText;
+        m_SpeechQueue.Enqueue(sData);
     }
 
     //Change the speech bubble text and show it, with a speaker

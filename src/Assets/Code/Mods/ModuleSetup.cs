@@ -6,7 +6,7 @@ public class ModuleSetup : ModuleBase
 {
 	private GameManager m_sGameManager;
 	private AssetManager m_AssetManager;
-	private AttackManager m_CombatManager;
+	private AttackManager m_AttackManager;
 
 	//INTERFACE*****************************************************************************************
 	[MoonSharpHidden]
@@ -15,7 +15,7 @@ public class ModuleSetup : ModuleBase
 		m_sGameManager = GameManager.GetInstance();
 
 		m_AssetManager = m_sGameManager.GetAssetManager();
-		m_CombatManager = m_sGameManager.GetAttackManager();
+		m_AttackManager = m_sGameManager.GetAttackManager();
 
 		m_szModuleName = "Setup";
 	}
@@ -24,7 +24,7 @@ public class ModuleSetup : ModuleBase
 	//Load the default Character Textures and Attack Table.
 	public void LoadDefaults()
 	{
-		m_CombatManager.LoadDefaults();
+		m_AttackManager.LoadDefaults();
 		m_AssetManager.LoadDefaults();
 	}
 
@@ -36,32 +36,32 @@ public class ModuleSetup : ModuleBase
 	public void SetDifficulty(int nThreat, int nTurnDelay, int nSmallAttacks,
 							   int nMediumAttacks, int nLargeAttacks)
 	{
-		Assert.Valid(m_CombatManager);
-		m_CombatManager.SetThreatScale(nThreat, nTurnDelay, nSmallAttacks, nMediumAttacks, nLargeAttacks);
+		Assert.Valid(m_AttackManager);
+		m_AttackManager.SetThreatScale(nThreat, nTurnDelay, nSmallAttacks, nMediumAttacks, nLargeAttacks);
 	}
 
 	//Control the delay in CardTurns between attack sets for a given threat level (10-time)
 	public void SetAttackDelay(int nThreat, int nAttackDelay)
 	{
-		m_CombatManager.SetAttackDelay(nThreat, nAttackDelay);
+		m_AttackManager.SetAttackDelay(nThreat, nAttackDelay);
 	}
 
 	//Control the number of attacks during Easy for a given threat level (10-time)
 	public void SetEasyAttacks(int nThreat, int nAttacks)
 	{
-		m_CombatManager.SetEasyAttacks(nThreat, nAttacks);
+		m_AttackManager.SetEasyAttacks(nThreat, nAttacks);
 	}
 
 	//Control the number of attacks during Medium for a given threat level (10-time)
 	public void SetMediumAttacks(int nThreat, int nAttacks)
 	{
-		m_CombatManager.SetMediumAttacks(nThreat, nAttacks);
+		m_AttackManager.SetMediumAttacks(nThreat, nAttacks);
 	}
 
 	//Control the number of attacks during Hard for a given threat level (10-time)
 	public void SetHardAttacks(int nThreat, int nAttacks)
 	{
-		m_CombatManager.SetHardAttacks(nThreat, nAttacks);
+		m_AttackManager.SetHardAttacks(nThreat, nAttacks);
 	}
 
 	//Add a random body/head/face/hair texture for a character. If no textures are provided, the default resources are used.

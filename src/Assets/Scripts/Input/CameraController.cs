@@ -37,18 +37,18 @@ public class CameraController : MonoBehaviour
     void LateUpdate()
     {
 
-        int conversion_width = Screen.width;
-        int conversion_height = Screen.height;
+        int nScreenWidth = Screen.width;
+        int nScreenHeight = Screen.height;
         
-        Vector3 mouse_pos = Input.mousePosition;
+        Vector3 v3MousePos = Input.mousePosition;
         Vector3 v3InputDirection = new Vector3(0, 0, 0);
-        if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A) || (mouse_pos.x < m_nBorderStart && mouse_pos.x > -m_nBorderEnd && m_bEnableMouseScroll))
+        if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A) || (v3MousePos.x < m_nBorderStart && v3MousePos.x > -m_nBorderEnd && m_bEnableMouseScroll))
             v3InputDirection.x -= m_fMoveSpeed;
-        if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D) || ((mouse_pos.x > conversion_width - m_nBorderStart) && (mouse_pos.x < conversion_width + m_nBorderEnd) && m_bEnableMouseScroll))
+        if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D) || ((v3MousePos.x > nScreenWidth - m_nBorderStart) && (v3MousePos.x < nScreenWidth + m_nBorderEnd) && m_bEnableMouseScroll))
             v3InputDirection.x += m_fMoveSpeed;
-        if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W) || ((mouse_pos.y > conversion_height - m_nBorderStart) && mouse_pos.y < conversion_height + m_nBorderEnd && m_bEnableMouseScroll))
+        if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W) || ((v3MousePos.y > nScreenHeight - m_nBorderStart) && v3MousePos.y < nScreenHeight + m_nBorderEnd && m_bEnableMouseScroll))
             v3InputDirection.y += m_fMoveSpeed;
-        if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S) || (mouse_pos.y < m_nBorderStart && mouse_pos.y > -m_nBorderEnd && m_bEnableMouseScroll))
+        if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S) || (v3MousePos.y < m_nBorderStart && v3MousePos.y > -m_nBorderEnd && m_bEnableMouseScroll))
             v3InputDirection.y -= m_fMoveSpeed;
 
 

@@ -5,14 +5,14 @@ public class SpawnAttackPhase : BasePhase
 {
 	private GameManager m_sGameManager;
 	private CardManager m_CardManager;
-	private readonly AttackManager m_CombatManager;
+	private readonly AttackManager m_AttackManager;
 
 	//----------------------------------------------------------------------------------------------------
 	public SpawnAttackPhase( TurnStateMachine stateMachine ) : base( stateMachine )
 	{
 		m_sGameManager = GameManager.GetInstance();
 		m_CardManager = m_sGameManager.GetCardManager();
-		m_CombatManager = m_sGameManager.GetAttackManager();
+		m_AttackManager = m_sGameManager.GetAttackManager();
 	}
 
 public override void OnEnter( ) {
@@ -29,7 +29,7 @@ public override void OnEnter( ) {
 			return;
 		}
 
-		m_CombatManager.CheckForAttack();
+		m_AttackManager.CheckForAttack();
 
 		m_StateMachine.ChangeState(EGamePhase.StartPhase);
 	}

@@ -61,18 +61,18 @@ public class MenuLoadModsState : MenuBaseState
 			int nIndex = 0;
 
 			int nConfigCount = sModConfig.modConfig.Length;
-			for( int loi = 0; loi < nConfigCount; loi++ )
+			for( int i = 0; i < nConfigCount; i++ )
 			{
-				ModStatus sModStatus = sModConfig.modConfig[loi];
+				ModStatus sModStatus = sModConfig.modConfig[i];
 
 				int nModCount = m_aModList.Count;
-				for( int lni = 0; lni < nModCount; lni++ )
+				for( int j = 0; j < nModCount; j++ )
 				{
-					ModData sMod = m_aModList[lni];
+					ModData sMod = m_aModList[j];
 					if( sModStatus.folder == sMod.GetFolder() )
 					{
 						sMod.SetEnabled( sModStatus.enabled );
-						m_aModList.RemoveAt( lni );
+						m_aModList.RemoveAt( j );
 						m_aModList.Insert( nIndex, sMod );
 
 						nIndex++;
@@ -84,9 +84,9 @@ public class MenuLoadModsState : MenuBaseState
         
 		// Finally add the mods to the menu, and tell it to load the initial state
 		int nModListCount = m_aModList.Count;
-		for( int lli = 0; lli < nModListCount; lli++ )
+		for( int i = 0; i < nModListCount; i++ )
 		{
-			m_sModMenu.AddMod( m_aModList[lli] );
+			m_sModMenu.AddMod( m_aModList[i] );
 		}
 		m_sModMenu.FinialiseLoad();
 		m_sModMenu.LoadInitialModState();

@@ -8,19 +8,19 @@ public class BuildMenu : MonoBehaviour
 	public GameObject m_oBuildMenu;
 	public GameObject m_oNewIcon;
 
-	private BuildPanel m_sBuildMenu;
+	private BuildPanel m_sBuildPanel;
 	private Button m_sBuildButton;
 
 	//==================================================================================================================
 	public void Init_CardMenus()
 	{
-		m_sBuildMenu	 = m_oBuildMenu.GetComponent<BuildPanel>();
+		m_sBuildPanel	 = m_oBuildMenu.GetComponent<BuildPanel>();
 		m_sBuildButton   = m_oBuildButton.GetComponent<Button>();
 
 		m_oBuildButton.SetActive( false );
 		m_oNewIcon.SetActive( false );
 
-		m_sBuildMenu.Init_CreateCardMenu();
+		m_sBuildPanel.Init_CreateCardMenu();
 
 		HideAllMenus();
 	}
@@ -38,20 +38,20 @@ public class BuildMenu : MonoBehaviour
 
 	//------------------------------------------------------------------------------------------------------------------
 	public void HideAllMenus() {
-		m_sBuildMenu.SetVisible(false);
+		m_sBuildPanel.SetVisible(false);
 	}
 
 	//------------------------------------------------------------------------------------------------------------------
 	public void ToggleBuildMenu() {
-		bool bMenuShowing = m_sBuildMenu.GetVisible();
+		bool bMenuShowing = m_sBuildPanel.GetVisible();
 
 		if ( bMenuShowing == false ) {
 			HideAllMenus();
-			m_sBuildMenu.UpdateList();
+			m_sBuildPanel.UpdateList();
 			SetNewIconVisible( false );
 		}
 
-		m_sBuildMenu.SetVisible( !bMenuShowing );
+		m_sBuildPanel.SetVisible( !bMenuShowing );
 	}
 
 	//------------------------------------------------------------------------------------------------------------------

@@ -51,10 +51,10 @@ public class BuildMenuCard : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 		m_EnabledColour = m_Text.color;
 
 		Vector3 v3EnabledColour = new Vector3(m_EnabledColour.r, m_EnabledColour.g, m_EnabledColour.b);
-		Vector3 v3DarkGreys = new Vector3(0.30f, 0.59f, 0.11f);
-		float fGrayChannels = Vector3.Dot( v3EnabledColour, v3DarkGreys );
+		Vector3 v3GreyWeights = new Vector3(0.30f, 0.59f, 0.11f);
+		float fGrey = Vector3.Dot( v3EnabledColour, v3GreyWeights );
 
-		m_DisabledColour = new Color( fGrayChannels, fGrayChannels, fGrayChannels );
+		m_DisabledColour = new Color( fGrey, fGrey, fGrey );
 	}
 
 	//----------------------------------------------------------------------------------------------------

@@ -85,10 +85,10 @@ public class BuildPanel : MonoBehaviour
 				 m_sCardManager.GetUniqueGroupInPlay(cardData.GetUniqueGrouping()) == true )
 			{ continue; }
 
-			GameObject buttonPrefab = Instantiate( m_oButtonPrefab );
-			buttonPrefab.name = "UICard" + cardData.GetDisplayName();
+			GameObject oButton = Instantiate( m_oButtonPrefab );
+			oButton.name = "UICard" + cardData.GetDisplayName();
 
-			BuildMenuCard button = buttonPrefab.GetComponent<BuildMenuCard>();
+			BuildMenuCard button = oButton.GetComponent<BuildMenuCard>();
 			if (Assert.Valid(button, "Button script missing.")) {
 				m_ButtonList.Add(button);
 
