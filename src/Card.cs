@@ -375,7 +375,7 @@ public class Card : MonoBehaviour
 
         int nMoraleAmount = 0;
 
-        for (int nWorkerIndex = 0; nWorkerIndex < 3; nWorkerIndex++)
+        for (int nWorkerIndex = 0; nWorkerIndex < GameRules.m_nMaxWorkers; nWorkerIndex++)
         {
             GameObject worker = m_sCardJob.GetWorkerByIndex(nWorkerIndex);
 
@@ -454,7 +454,7 @@ public class Card : MonoBehaviour
             return;
         }
 
-        for (int nConditionIndex = 0; nConditionIndex < 4; nConditionIndex++)
+        for (int nConditionIndex = 0; nConditionIndex < (int)ECondition.Count; nConditionIndex++)
         {
             Condition sCondition = m_CardData.GetConditionByType((ECondition)nConditionIndex);
             if (sCondition == null)
@@ -482,7 +482,7 @@ public class Card : MonoBehaviour
                 {
                     if (m_ResourceManager.GetFoodDeficit() == 0)
                     {
-                        sCondition.m_nTotalLabour += 4;
+                        sCondition.m_nTotalLabour += CardData.m_nHungerRecoverySpeed;
                     }
                     break;
                 }
@@ -491,7 +491,7 @@ public class Card : MonoBehaviour
                 {
                     if (m_ResourceManager.GetWaterDeficit() == 0)
                     {
-                        sCondition.m_nTotalLabour += 4;
+                        sCondition.m_nTotalLabour += CardData.m_nThirstRecoverySpeed;
                     }
                     break;
                 }
@@ -501,12 +501,12 @@ public class Card : MonoBehaviour
                     int nInfectionRoll = Rand.GetInt(0, 100);
                                         
                     // 3% chance to infect self
-                    if (nInfectionRoll < 3)
+                    if (nInfectionRoll < CardData.m_nDiseaseWorsenChance)
                     {
                         m_CardData.AddCondition(ECondition.Disease);
                     }
                     // 12% chance to spread to others
-                    else if (nInfectionRoll < 15)
+                    else if (nInfectionRoll < CardData.m_nDiseaseSpreadChance)
                     {
                         m_CardManager.DamageOtherColonist(gameObject, ECondition.Disease);
                     }
@@ -519,7 +519,7 @@ public class Card : MonoBehaviour
                 }
             }
 
-            if (sCondition.m_nTotalLabour >= 5)
+            if (sCondition.m_nTotalLabour >= CardData.m_nRepairLabourRequired)
             {
                 m_CardData.RemoveCondition(sCondition);
             }

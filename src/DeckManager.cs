@@ -27,9 +27,7 @@ public class DeckManager
 
     public void CreateDeck(string szDeckName)
     {
-	    CardDeck sNewDeck = new CardDeck();
-	
-	    m_Decks.Add(szDeckName, sNewDeck);
+	    m_Decks.Add(szDeckName, new CardDeck());
     }
 
     public void AddToDeck(string szDeckName, string szCardPrototypeName)

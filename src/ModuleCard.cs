@@ -253,7 +253,7 @@ public class ModuleCard : ModuleBase
     {
         if(szSkill == "Any")
         {
-            ESkill eSkill = (ESkill)Rand.GetInt(0, 4);
+            ESkill eSkill = (ESkill)Rand.GetInt(0, (int)ESkill.Count);
             m_CardData.AddSkill(eSkill);
         }
         else

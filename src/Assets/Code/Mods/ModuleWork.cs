@@ -50,7 +50,7 @@ public class ModuleWork : ModuleBase
 	//Adjust the number of workers allowed on the project.
 	public void	SetMaxWorkers(int nMaxWorkers)
 	{
-		if(Assert.True(nMaxWorkers <= 3, "Card_WorkersAllowed: Cannot be higher than 3", m_CardData.GetDisplayName()))
+		if(Assert.True(nMaxWorkers <= GameRules.m_nMaxWorkers, "Card_WorkersAllowed: Cannot be higher than 3", m_CardData.GetDisplayName()))
 		{
 			m_CardData.SetOverrideWorkersAllowed(nMaxWorkers);
 		}

@@ -34,7 +34,7 @@ public class SaveManager
 			}
 
 			//Save unlocked cards
-			for(int i = 0; i < 7; i++)
+			for(int i = 0; i < (int)ECardType.Count; i++)
 			{
 				nCount = m_sCardFactory.GetPrototypeCountByType((ECardType)i);
 				for(int k = 0; k < nCount; k++)
