@@ -141,16 +141,16 @@ public class RandTextManager
     // Load From Files
     public void LoadFile(string szModFolder, string szListName, string szFileName)
     {
-        string[] szWords = m_ScriptLoader.LoadTextFile(szModFolder, szFileName);
+        string[] aszWords = m_ScriptLoader.LoadTextFile(szModFolder, szFileName);
         
-        if (szWords == null)
+        if (aszWords == null)
         {
             return;
         }
 
-        foreach (string w in szWords) 
+        foreach (string szWord in aszWords) 
         {                       
-            AddText(szListName, w);
+            AddText(szListName, szWord);
         }
     }
     

@@ -156,14 +156,14 @@ public class	CardManager
 	public	void	ProcessPollution()
 	{
 		Assert.Valid(m_ResourceManager);
-		int dNetPollution = m_ResourceManager.GetSurplus(EResource.Pollution);
-		if (dNetPollution > 0 && dNetPollution <= 10)
+		int nNetPollution = m_ResourceManager.GetSurplus(EResource.Pollution);
+		if (nNetPollution > 0 && nNetPollution <= GameRules.m_nMaxPollution)
 		{
-			if	(m_nTurnsSincePollution >= GameRules.m_anPollutionMin[dNetPollution] && GameRules.m_anPollutionMin[dNetPollution] > 0)
+			if	(m_nTurnsSincePollution >= GameRules.m_anPollutionMin[nNetPollution] && GameRules.m_anPollutionMin[nNetPollution] > 0)
 			{
-				int dRand = m_PollutionRand.GetNumber();
-				if ((m_nTurnsSincePollution >= GameRules.m_anPollutionMax[dNetPollution] && GameRules.m_anPollutionMax[dNetPollution] > 0)
-					|| dRand <= GameRules.m_anPollutionChance[dNetPollution])
+				int nRand = m_PollutionRand.GetNumber();
+				if ((m_nTurnsSincePollution >= GameRules.m_anPollutionMax[nNetPollution] && GameRules.m_anPollutionMax[nNetPollution] > 0)
+					|| nRand <= GameRules.m_anPollutionChance[nNetPollution])
 				{
 					m_nTurnsSincePollution = 0;
 					m_PollutionRand.Reset();
@@ -182,15 +182,15 @@ public class	CardManager
 	public	void	ProcessMorale()
 	{
 		Assert.Valid(m_ResourceManager);
-		int dNetMorale = m_ResourceManager.GetSurplus(EResource.Morale);
-		int dAbsNetMorale = Mathf.Abs(dNetMorale);
-		if (dNetMorale <= GameRules.m_nRebellionStart)
+		int nNetMorale = m_ResourceManager.GetSurplus(EResource.Morale);
+		int nAbsNetMorale = Mathf.Abs(nNetMorale);
+		if (nNetMorale <= GameRules.m_nRebellionStart)
 		{
-			if	(m_nTurnsSinceMorale >= GameRules.m_anMoraleMin[dAbsNetMorale] && GameRules.m_anMoraleMin[dAbsNetMorale] > 0)
+			if	(m_nTurnsSinceMorale >= GameRules.m_anMoraleMin[nAbsNetMorale] && GameRules.m_anMoraleMin[nAbsNetMorale] > 0)
 			{
-				int dRand = m_MoraleRand.GetNumber();
-				if ((m_nTurnsSinceMorale >= GameRules.m_anMoraleMax[dAbsNetMorale] && GameRules.m_anMoraleMax[dAbsNetMorale] > 0)
-					|| dRand <= GameRules.m_anMoraleChance[dAbsNetMorale])
+				int nRand = m_MoraleRand.GetNumber();
+				if ((m_nTurnsSinceMorale >= GameRules.m_anMoraleMax[nAbsNetMorale] && GameRules.m_anMoraleMax[nAbsNetMorale] > 0)
+					|| nRand <= GameRules.m_anMoraleChance[nAbsNetMorale])
 				{
 					m_nTurnsSinceMorale = 0;
 					m_MoraleRand.Reset();
@@ -295,7 +295,7 @@ public class	CardManager
 		// Max 3 attack cards
 		if (m_CardFactory.GetCardData(szPrototypeName)?.GetCardType() == ECardType.Attack)
 		{
-			if (GetAttackCardCount() >= 3)
+			if (GetAttackCardCount() >= GameRules.m_nMaxAttackers)
 			{
 				return 0;
 			}
@@ -514,18 +514,18 @@ public class	CardManager
 	public	void	UpdateStrike()
 	{
 		Assert.Valid(m_ResourceManager);
-		int dNetMorale = m_ResourceManager.GetSurplus(EResource.Morale);
-		int dNumberNeeded = 0;
-		if (dNetMorale <= GameRules.m_nStrikesStart)
+		int nNetMorale = m_ResourceManager.GetSurplus(EResource.Morale);
+		int nNumberNeeded = 0;
+		if (nNetMorale <= GameRules.m_nStrikesStart)
 		{
-			dNumberNeeded = Mathf.Abs(dNetMorale - GameRules.m_nStrikesStart) / GameRules.m_nStrikeFrequency + 1;
+			nNumberNeeded = Mathf.Abs(nNetMorale - GameRules.m_nStrikesStart) / GameRules.m_nStrikeFrequency + 1;
 		}
-		int dNumberExisting = m_StrikeList.Count;
+		int nNumberExisting = m_StrikeList.Count;
 
-		if	(dNumberNeeded > dNumberExisting)
+		if	(nNumberNeeded > nNumberExisting)
 		{
 			// Put some cards on strike
-			for (int i=0; i<dNumberNeeded-dNumberExisting; i++)
+			for (int i=0; i<nNumberNeeded-nNumberExisting; i++)
 			{
 				for (int j=0; j<m_ColonistCards.Count; j++)
 				{
@@ -548,10 +548,10 @@ public class	CardManager
 				}
 			}
 		}
-		else if (dNumberNeeded < dNumberExisting)
+		else if (nNumberNeeded < nNumberExisting)
 		{
 			// Take some cards off strike
-			int nRemove = dNumberExisting - dNumberNeeded;
+			int nRemove = nNumberExisting - nNumberNeeded;
 			List<GameObject> sList = new List<GameObject>(m_StrikeList);
 			for (int i=0; i<nRemove; i++)
 			{
@@ -582,31 +582,31 @@ public class	CardManager
 		Assert.Valid(m_sGameManager);
 
 		bool bFirstAttack = false;
-		if (GetAttackCardCount() < 3)
+		if (GetAttackCardCount() < GameRules.m_nMaxAttackers)
 		{
 			bFirstAttack = true;
 		}
 
-		int dEasyAttacks = m_AttackManager.GetEasyAttacks();
-		int dMedAttacks = m_AttackManager.GetMediumAttacks();
-		int dHardAttacks = m_AttackManager.GetHardAttacks();
+		int nEasyAttacks = m_AttackManager.GetEasyAttacks();
+		int nMediumAttacks = m_AttackManager.GetMediumAttacks();
+		int nHardAttacks = m_AttackManager.GetHardAttacks();
 
-		for (int i=0; i<dEasyAttacks; i++)
+		for (int i=0; i<nEasyAttacks; i++)
 		{
 			DrawCard(sActiveCard, "EasyAttack");
 		}
 
-		for (int i=0; i<dMedAttacks; i++)
+		for (int i=0; i<nMediumAttacks; i++)
 		{
 			DrawCard(sActiveCard, "MediumAttack");
 		}
 
-		for (int i=0; i<dHardAttacks; i++)
+		for (int i=0; i<nHardAttacks; i++)
 		{
 			DrawCard(sActiveCard, "HardAttack");
 		}
 
-		if (dEasyAttacks > 0 || dMedAttacks > 0 || dHardAttacks > 0)
+		if (nEasyAttacks > 0 || nMediumAttacks > 0 || nHardAttacks > 0)
 		{
 			ScoreManager.IncreaseAttacks();
 
@@ -694,7 +694,7 @@ public class	CardManager
 		ECardType eActiveType = sActiveCard.GetCardData().GetCardType();
 
 		if ((eNewType == ECardType.Attack) && (eActiveType != ECardType.Attack) && 
-			(GetAttackCardCount() >= 3))
+			(GetAttackCardCount() >= GameRules.m_nMaxAttackers))
 		{
 			return 0;
 		}
@@ -726,7 +726,7 @@ public class	CardManager
 		// Max 3 attack cards
 		if (sOriginal.GetCardData().GetCardType() == ECardType.Attack)
 		{
-			if (GetAttackCardCount() >= 3)
+			if (GetAttackCardCount() >= GameRules.m_nMaxAttackers)
 			{
 				Debug.Log("Error: There is a limit of 3 attack cards in play at a time.");
 				return 0;

@@ -40,8 +40,8 @@ public class CardData
     private int 				m_nCost_Materials = 0;
     private int 				m_nCost_Polymers = 0;
     private bool 				m_bVisible = true;
-    private int[] 				m_nCurrentWorkerSkills = new int[(int)ESkill.Count - 1];
-    private int[] 				m_nTotalWorkerSkills = new int[(int)ESkill.Count - 1];   //Don't need to test for GMD on colonists
+    private int[] 				m_anCurrentWorkerSkills = new int[(int)ESkill.Count - 1];
+    private int[] 				m_anTotalWorkerSkills = new int[(int)ESkill.Count - 1];   //Don't need to test for GMD on colonists
     private int 				m_nTurnsWorked = 0;
     private List<ESkill> 		m_SkillList = new List<ESkill>();
     private ESkill 			m_ePendingSkillIncrease = ESkill.None;
@@ -133,8 +133,8 @@ public class CardData
         newData.m_anStats = (int[,])m_anStats.Clone();
         newData.m_UnlockOnCompleteList = new List<string>(m_UnlockOnCompleteList);
         newData.m_UpgradesOnCompleteList = new List<string>(m_UpgradesOnCompleteList);
-        newData.m_nCurrentWorkerSkills = (int[])m_nCurrentWorkerSkills.Clone();
-        newData.m_nTotalWorkerSkills = (int[])m_nTotalWorkerSkills.Clone();
+        newData.m_anCurrentWorkerSkills = (int[])m_anCurrentWorkerSkills.Clone();
+        newData.m_anTotalWorkerSkills = (int[])m_anTotalWorkerSkills.Clone();
         newData.m_SkillList = new List<ESkill>(m_SkillList);
         newData.m_TraitNameList = new List<string>(m_TraitNameList);
         newData.m_AttackSoundList = new List<string>(m_AttackSoundList);
@@ -195,7 +195,7 @@ public class CardData
 
         if(nLabourCount < m_nUnskilledLabour)
         {
-            nLabourCount = 1;
+            nLabourCount = m_nUnskilledLabour;
         }
 
         return nLabourCount;
@@ -276,7 +276,7 @@ public class CardData
         if(m_eCardType == ECardType.Tech || m_eCardType == ECardType.Expedition)
         {
             m_bDiscardOnComplete = true;
-            m_nOverideWorkersAllowed = 3;
+            m_nOverideWorkersAllowed = GameRules.m_nMaxWorkers;
         }
         else if(m_eCardType == ECardType.Building)
         {
@@ -286,7 +286,7 @@ public class CardData
         }
         else if(m_eCardType == ECardType.Attack)
         {
-            m_nOverideWorkersAllowed = 3;
+            m_nOverideWorkersAllowed = GameRules.m_nMaxWorkers;
             SetConditionAllowed(ECondition.Damage, true);
         }
         else if(m_eCardType == ECardType.Colonist)
@@ -536,34 +536,34 @@ public class CardData
     //========================================================================================
     public void SetCurrentWorkerSkills(ESkill eSkill, int nAmount)
     {
-        m_nCurrentWorkerSkills[(int)eSkill] = nAmount;
+        m_anCurrentWorkerSkills[(int)eSkill] = nAmount;
     }
 
     //========================================================================================
     public int GetCurrentWorkerSkills(ESkill eSkill)
     {
-        return m_nCurrentWorkerSkills[(int)eSkill];
+        return m_anCurrentWorkerSkills[(int)eSkill];
     }
 
     //========================================================================================
     public void ResetTotalWorkerSkills()
     {
-        for(int i=0; i<m_nTotalWorkerSkills.Length; i++)
+        for(int i=0; i<m_anTotalWorkerSkills.Length; i++)
         {
-            m_nTotalWorkerSkills[i] = 0;
+            m_anTotalWorkerSkills[i] = 0;
         }
     }
 
     //========================================================================================
     public void SetTotalWorkerSkills(ESkill eSkill, int nAmount)
     {
-        m_nTotalWorkerSkills[(int)eSkill] = nAmount;
+        m_anTotalWorkerSkills[(int)eSkill] = nAmount;
     }
 
     //========================================================================================
     public int GetTotalWorkerSkills(ESkill eSkill)
     {
-        return m_nTotalWorkerSkills[(int)eSkill];
+        return m_anTotalWorkerSkills[(int)eSkill];
     }
 
     //========================================================================================
@@ -647,11 +647,11 @@ public class CardData
     //========================================================================================
     public Condition GetConditionByType(ECondition eCondition)
     {
-        foreach(Condition Condition in m_ConditionList)
+        foreach(Condition sCondition in m_ConditionList)
         {
-            if(Condition.m_eConditionType == eCondition)
+            if(sCondition.m_eConditionType == eCondition)
             {
-                return Condition;
+                return sCondition;
             }
         }
         return null;
@@ -800,7 +800,7 @@ public class CardData
                 bool bDamaged = GetConditionByType(ECondition.Damage) != null;
                 if(!m_bComplete || bDamaged)
                 {
-                    nMax = 3;
+                    nMax = GameRules.m_nMaxWorkers;
                 }
             }break;
             case ECardType.Colonist:

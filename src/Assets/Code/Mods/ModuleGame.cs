@@ -117,8 +117,8 @@ public class ModuleGame : ModuleBase
 		
 		if(GO)
 		{
-			Card CloneCard = GO.GetComponent<Card>();
-			return m_CardManager.CloneCard(ThisCard, CloneCard);
+			Card OriginalCard = GO.GetComponent<Card>();
+			return m_CardManager.CloneCard(ThisCard, OriginalCard);
 		}
 		return 0;
 	}
@@ -238,11 +238,11 @@ public class ModuleGame : ModuleBase
 		ECondition condition = StaticData.StringToCondition(szCondition);
 		if(condition != ECondition.None && condition != ECondition.All)
 		{
-			GameObject Card = m_CardManager.GetCardByInstanceID(nInstanceID);
+			GameObject GO = m_CardManager.GetCardByInstanceID(nInstanceID);
 
-			if(Card)
+			if(GO)
 			{
-				global::Card c = Card.GetComponent<global::Card>();
+				Card c = GO.GetComponent<Card>();
 
 				if(c)
 				{
@@ -253,7 +253,7 @@ public class ModuleGame : ModuleBase
 						Data.AddCondition(condition);
 					}
 
-					m_CardManager.DestroyCardByAction(Card);
+					m_CardManager.DestroyCardByAction(GO);
 				}
 			}
 		}
@@ -262,11 +262,11 @@ public class ModuleGame : ModuleBase
 	//Remove a card
 	public void DiscardCard(int nInstanceID)
 	{
-		GameObject Card = m_CardManager.GetCardByInstanceID(nInstanceID);
+		GameObject GO = m_CardManager.GetCardByInstanceID(nInstanceID);
 
-		if(Card)
+		if(GO)
 		{
-			m_CardManager.DestroyCardByAction(Card);
+			m_CardManager.DestroyCardByAction(GO);
 		}
 	}
 
@@ -315,14 +315,14 @@ public class ModuleGame : ModuleBase
 	//Returns the instance ID of a random in play colonist.
 	public int GetRandomColonistID()
 	{
-		GameObject Card = m_CardManager.GetRandomColonist();
+		GameObject GO = m_CardManager.GetRandomColonist();
 
-		if(!Card)
+		if(!GO)
 		{
 			return 0;
 		}
 
-		return m_CardManager.GetCardInstanceID(Card);
+		return m_CardManager.GetCardInstanceID(GO);
 	}
 
 	//Get number of colonists in play.
