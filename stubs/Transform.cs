@@ -106,12 +106,12 @@ namespace UnityEngine
         public Vector2 offsetMin
         {
             get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set { Vector2 max = offsetMax; SetOffsets(value, max); }
+            set { SetOffsets(value, offsetMax); }
         }
         public Vector2 offsetMax
         {
             get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set { Vector2 min = offsetMin; SetOffsets(min, value); }
+            set { SetOffsets(offsetMin, value); }
         }
         private void SetOffsets(Vector2 min, Vector2 max)
         {

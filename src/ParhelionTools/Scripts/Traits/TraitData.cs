@@ -31,19 +31,19 @@ public class TraitData
 
 	public TraitData DeepCopy(CardData parentData)
 	{
-		TraitData cardCopy = (TraitData)this.MemberwiseClone();
+		TraitData traitCopy = (TraitData)this.MemberwiseClone();
 
-		cardCopy.m_CardData = parentData;
+		traitCopy.m_CardData = parentData;
 
-		cardCopy.m_EventDefs = new List<LuaEventDef>();
+		traitCopy.m_EventDefs = new List<LuaEventDef>();
 		foreach(LuaEventDef origEvent in m_EventDefs)
 		{
 			LuaEventDef newEvent = origEvent.DeepCopy();
-			cardCopy.m_EventDefs.Add(newEvent);
-			cardCopy.AddEventInternal(newEvent);
+			traitCopy.m_EventDefs.Add(newEvent);
+			traitCopy.AddEventInternal(newEvent);
 		}
 
-		return cardCopy;
+		return traitCopy;
 	}
 
 	public static implicit operator bool(TraitData exists)
